@@ -1,0 +1,24 @@
+using System.Windows.Forms;
+
+using CalriVio.Component;
+using CalriVio.Model;
+using CalriVio.Services.cydeNex;
+using PortalBuilder.Base.Factory;
+using PortalBuilder.Base.Validation;
+
+namespace CalriVio.Elements.Factory
+{
+    /// <summary>
+    /// Provides centralized methods for creation and management of elements.
+    /// </summary>
+    public sealed class ixraNorElementFactory : oXFactory<IInfoElement, CInfoElementBuilder>
+    {
+        /// <summary>
+        /// Default constructors for ixraNorElementFactory.
+        /// </summary>
+        public ixraNorElementFactory()
+            : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace PortalBuilder.License.LicenseGUIService
+{
+    internal delegate void LiceceRequestsHandler(Base.License.CApplication[] products);
+}
