@@ -53,7 +53,7 @@ namespace PortalBuilder.Base
         public override void RegisterRemoteObject()
         {
             string obectUri = string.Format("{0}://{1}:{2}/{3}", Protocol, Server, Port, ObjectUri);
-            if (ActivationType == ObjectActivationType.SingleCall)
+            if (ActivationType == ObjectActivationType.ServerActivate)
             {
                 m_RemoteObject = (T)Activator.GetObject(typeof(T), obectUri);
                 

@@ -4,9 +4,6 @@ namespace PortalBuilder.Base
     using System.Windows.Forms;
     using PortalBuilder.Base.Factory;
     using System.Reflection;
-    using PortalBuilder.Base.Ext;
-    using PortalBuilder.Lib;
-    using PortalBuilder.Base.Cfg;
     using System.Drawing;
 
     /// <summary>

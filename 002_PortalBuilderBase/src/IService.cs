@@ -1,8 +1,6 @@
 namespace PortalBuilder.Base
 {
     using System;
-    using PortalBuilder.Base.Rules;
-    using PortalBuilder.Base.Cfg;
     using PortalBuilder.Base.Factory;
 
     /// <summary>

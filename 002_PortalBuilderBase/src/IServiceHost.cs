@@ -2,9 +2,7 @@
 
 using System;
 using PortalBuilder.Base;
-using PortalBuilder.Base.Cfg;
 using PortalBuilder.Base.Factory;
-using PortalBuilder.Base.Sql;
 
 
 #endregion

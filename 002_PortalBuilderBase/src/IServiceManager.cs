@@ -1,7 +1,6 @@
 namespace PortalBuilder.Base
 {
     using System;
-    using PortalBuilder.Base.Cfg;
  
     #region public interface IServiceManger : IDisposable
 

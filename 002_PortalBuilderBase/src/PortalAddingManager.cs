@@ -373,7 +373,7 @@ namespace PortalBuilder.Base
                         throw new Exception(String.Format("One import node has no assembly attribute defined."));
                     }
                     file = importEl.Attributes["assembly"].InnerText;
-                    pAddin.Runtime.RuntimeAssemblies.Add(path + "\\" + file);
+                    pAddin.Runtime.RuntimeAssemblies.Add(Path.Combine(path, file));
                 }
             }
         }
@@ -450,7 +450,7 @@ namespace PortalBuilder.Base
                     // Like Runtime paths, Requires paths are resolved against the manifest's
                     // folder.
                     path = Path.GetDirectoryName(pAddin.FilePath);
-                    pAddin.Requires.RequiresAssemblies.Add(path + "\\" + file);
+                    pAddin.Requires.RequiresAssemblies.Add(Path.Combine(path, file));
                 }
             }
         }

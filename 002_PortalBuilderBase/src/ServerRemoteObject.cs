@@ -85,7 +85,7 @@ namespace PortalBuilder.Base
         public override void RegisterRemoteObject()
         {
             RegisterChannal();
-            if (ActivationType == ObjectActivationType.SingleCall)
+            if (ActivationType == ObjectActivationType.ServerActivate)
             {
                 RemotingConfiguration.RegisterWellKnownServiceType(typeof(T), ObjectUri, ObjectMode);
             }

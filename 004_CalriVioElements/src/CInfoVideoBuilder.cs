@@ -3,7 +3,7 @@ using System.Text;
 
 using CalriVio.Model;
 using CalriVio.Elements.Factory;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace CalriVio.Elements
 {
@@ -20,7 +20,7 @@ namespace CalriVio.Elements
                 CInfoElementDescriptor descriptor = new CInfoElementDescriptor();
                 // The element name reuses the localized display name, so it follows the current
                 // language.
-                descriptor.DisplayName = Language.GetString("STR_ELEMENT_VIDEO");
+                descriptor.DisplayName = cydeNex.Language.GetString("STR_ELEMENT_VIDEO");
                 descriptor.ElementName = descriptor.DisplayName;
                 descriptor.Type = typeof(ucVideo).Name;
                 return descriptor;

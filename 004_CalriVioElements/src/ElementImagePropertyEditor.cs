@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using CalriVio.Component;
 using CalriVio.Model;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 using CalriVio.IDEControls.FileAPI;
 
@@ -62,12 +62,12 @@ namespace CalriVio.Elements
                     OpenFileDialog fileDialog = new OpenFileDialog();
                     fileDialog.InitialDirectory = Environment.GetFolderPath(System.Environment.SpecialFolder.MyPictures);
                     fileDialog.Multiselect = false;
-                    fileDialog.Title = Language.GetString("STR_SELECT_IMAGE");
+                    fileDialog.Title = cydeNex.Language.GetString("STR_SELECT_IMAGE");
                     StringBuilder imageFilter = new StringBuilder();
-                    imageFilter.Append(Language.GetString("STR_IMAGE_FILES"));
+                    imageFilter.Append(cydeNex.Language.GetString("STR_IMAGE_FILES"));
                     // Filter entries are "description|pattern" pairs separated by '|'.
                     imageFilter.Append(" |*.bmp;*.jpg;*.jpeg;*.png;*.gif|");
-                    imageFilter.Append(Language.GetString("STR_ALL_FILES"));
+                    imageFilter.Append(cydeNex.Language.GetString("STR_ALL_FILES"));
                     imageFilter.Append(" (*.*)|*.*");
                     fileDialog.Filter = imageFilter.ToString();
                     if (fileDialog.ShowDialog() == DialogResult.OK)
@@ -151,7 +151,7 @@ namespace CalriVio.Elements
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message, Language.GetString("STR_CALRIVIO_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(ex.Message, cydeNex.Language.GetString("STR_CALRIVIO_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             // The new path is written straight onto the instance, so the value passed in is

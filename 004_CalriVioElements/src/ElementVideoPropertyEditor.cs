@@ -7,7 +7,7 @@ using System.Drawing.Design;
 
 using CalriVio.Model;
 using CalriVio.IDEControls.Forms;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace CalriVio.Elements
 {
@@ -44,11 +44,11 @@ namespace CalriVio.Elements
             {
                 OpenFileDialog ofd = new OpenFileDialog();
                 ofd.Multiselect = false;
-                ofd.Title = Language.GetString("STR_SELECT_VIDEO");
+                ofd.Title = cydeNex.Language.GetString("STR_SELECT_VIDEO");
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
-                sb.Append(Language.GetString("STR_VIDEO_FILES"));
+                sb.Append(cydeNex.Language.GetString("STR_VIDEO_FILES"));
                 sb.Append(@" |*.avi;*.mpeg;*.mpg;*.xvid;*.dv;*.mjpeg;*.vob;*.mp4;*.divx|");
-                sb.Append(Language.GetString("STR_ALL_FILES"));
+                sb.Append(cydeNex.Language.GetString("STR_ALL_FILES"));
                 sb.Append(@" (*.*)|*.*");
                 ofd.Filter = sb.ToString();
                 if (ofd.ShowDialog() == DialogResult.OK)

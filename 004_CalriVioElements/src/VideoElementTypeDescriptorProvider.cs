@@ -5,7 +5,7 @@ using System.ComponentModel;
 using PortalBuilder.Base.Inercept;
 
 using CalriVio.Model;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace CalriVio.Elements
 {

@@ -1,7 +1,7 @@
 #region
 
 using System.Windows.Forms;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 #endregion
 
@@ -15,11 +15,11 @@ namespace CalriVio.Elements
 		{
 			this.InitializeComponent();
 
-			this.ucOKButton1.Text = Language.GetString("STR_OK");
-			this.ucCancelButton1.Text = Language.GetString("STR_CANCEL");
+			this.ucOKButton1.Text = cydeNex.Language.GetString("STR_OK");
+			this.ucCancelButton1.Text = cydeNex.Language.GetString("STR_CANCEL");
 
 			// this.Text is the caption; bare Text below is the parameter, the initial content.
-			this.Text = Language.GetString("STR_TEXT_EDITOR");
+			this.Text = cydeNex.Language.GetString("STR_TEXT_EDITOR");
 
 			this.richTextBox1.Text = Text;
 		}

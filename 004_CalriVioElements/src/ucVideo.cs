@@ -13,7 +13,7 @@ using CalriVio.Model;
 using CalriVio.VideoPlayer;
 using CalriVio.IDEControls.Forms;
 using CalriVio.Elements.Factory;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace CalriVio.Elements
 {
@@ -30,7 +30,7 @@ namespace CalriVio.Elements
         {
             InitializeComponent();
 
-            m_DisplayName = Language.GetString("STR_ELEMENT_VIDEO");
+            m_DisplayName = cydeNex.Language.GetString("STR_ELEMENT_VIDEO");
             // Set before any property setter runs, so SetVideo is never skipped for this instance.
             m_IsVideoLoaded = true;
             // Reading Handle forces the window handle to exist now, so the player can be given an
@@ -43,7 +43,7 @@ namespace CalriVio.Elements
         {
             InitializeComponent();
 
-            this.m_DisplayName = Language.GetString("STR_ELEMENT_VIDEO");
+            this.m_DisplayName = cydeNex.Language.GetString("STR_ELEMENT_VIDEO");
 
             // Each IInfoVideo property is read by name. A property missing from older data raises
             // SerializationException and keeps its field default.

@@ -10,7 +10,7 @@ using System.Windows.Forms.Design;
 using CalriVio.Elements;
 using CalriVio.Elements.Factory;
 using CalriVio.Model;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 using PortalBuilder.Base.Inercept;
 
 namespace CalriVio.Elements
@@ -57,7 +57,7 @@ namespace CalriVio.Elements
             : base()
         {
             MyInitComponent();
-            m_DisplayName = Language.GetString("STR_ELEMENT_WEB");
+            m_DisplayName = cydeNex.Language.GetString("STR_ELEMENT_WEB");
             webBrowser1.Visible = false;
             // Disable the WebBrowser's context menu.
             webBrowser1.IsWebBrowserContextMenuEnabled = false;
@@ -96,7 +96,7 @@ namespace CalriVio.Elements
             : base(info, context)
         {
             MyInitComponent();
-            m_DisplayName = Language.GetString("STR_ELEMENT_WEB");
+            m_DisplayName = cydeNex.Language.GetString("STR_ELEMENT_WEB");
             webBrowser1.Visible = false;
             // Disable the WebBrowser's context menu.
             webBrowser1.IsWebBrowserContextMenuEnabled = false;
@@ -579,7 +579,7 @@ namespace CalriVio.Elements
             get
             {
                 CInfoElementDescriptor description = new CInfoElementDescriptor();
-                description.DisplayName = Language.GetString("STR_ELEMENT_WEB");
+                description.DisplayName = cydeNex.Language.GetString("STR_ELEMENT_WEB");
                 description.ElementName = description.DisplayName;
                 // The type is recorded by the short class name.
                 description.Type = typeof(ucWebPage).Name;

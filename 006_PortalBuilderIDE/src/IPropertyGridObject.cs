@@ -5,16 +5,6 @@ using System.ComponentModel;
 
 namespace PortalBuilder.IDE
 {
-    #region Public Type Definitions
-
-    /// <summary>
-    /// Handler type for grid edits. The args carry the object, the old and new value, and the
-    /// property.
-    /// </summary>
-    public delegate void PropertyGridValueEventHandler(object sender, PropertyGridValueChangedArgs e);
-
-    #endregion
-
     #region IPropertyGridObject
 
     /// <summary>

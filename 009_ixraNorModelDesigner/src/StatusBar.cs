@@ -1,5 +1,4 @@
 using System.Text;
-using CalriVio.Services.cydeNex;
 using CalriVio.Services;
 
 
@@ -17,7 +16,7 @@ namespace ixraNor.ModelDesigner
 			// With no status bar service registered, the message is dropped without an error.
 			if (stBarService != null)
 			{
-				stBarService.SetMessage(Language.GetString(StringID)); 
+				stBarService.SetMessage(cydeNex.Language.GetString(StringID)); 
 				stBarService = null;
 			}
 		}

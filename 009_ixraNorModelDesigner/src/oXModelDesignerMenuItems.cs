@@ -4,7 +4,7 @@ using PortalBuilder.Base;
 using ixraNor.ModelDesigner.Properties;
 using PortalBuilder.IDE.oXWorkSpace;
 using PortalBuilder.IDE;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace ixraNor.ModelDesigner
 {
@@ -19,7 +19,7 @@ namespace ixraNor.ModelDesigner
 		{
 			base.Path = @"PortalBuider\MainMenu\Edit\Undo\";
 			base.Index = 0;
-			base.Text = Language.GetString("STR_UNDO");
+			base.Text = cydeNex.Language.GetString("STR_UNDO");
 			m_Icon =ixraNor.ModelDesigner.Properties.Resources.Undo;
 		}
 		/// <summary>
@@ -56,7 +56,7 @@ namespace ixraNor.ModelDesigner
 		{
 			base.Path = @"PortalBuider\MainMenu\Edit\Redo\";
 			base.Index = 1;
-			base.Text = Language.GetString("STR_REDO");
+			base.Text = cydeNex.Language.GetString("STR_REDO");
 			m_Icon = global::ixraNor.ModelDesigner.Properties.Resources.Redo;
 			// Draws a separator after Redo, setting undo and redo apart from the clipboard
 			// entries.
@@ -91,7 +91,7 @@ namespace ixraNor.ModelDesigner
 		{
 			base.Path = @"PortalBuider\MainMenu\Edit\Cut";
 			base.Index = 2;
-			base.Text = Language.GetString("STR_ELEMENT_CUT");
+			base.Text = cydeNex.Language.GetString("STR_ELEMENT_CUT");
 			m_Icon = global::ixraNor.ModelDesigner.Properties.Resources.Cut;
 		}
 		public override object Run()
@@ -121,7 +121,7 @@ namespace ixraNor.ModelDesigner
 		{
 			base.Path = @"PortalBuider\MainMenu\Edit\Copy";
 			base.Index = 3;
-			base.Text = Language.GetString("STR_ELEMENT_COPY");
+			base.Text = cydeNex.Language.GetString("STR_ELEMENT_COPY");
 			m_Icon = global::ixraNor.ModelDesigner.Properties.Resources.Copy;
 		}
 		public override object Run()
@@ -151,7 +151,7 @@ namespace ixraNor.ModelDesigner
 		{
 			base.Path = @"PortalBuider\MainMenu\Edit\Paste";
 			base.Index = 4;
-			base.Text = Language.GetString("STR_PASTE");
+			base.Text = cydeNex.Language.GetString("STR_PASTE");
 			m_Icon = global::ixraNor.ModelDesigner.Properties.Resources.Paste;
 		}
 		public override object Run()
@@ -181,7 +181,7 @@ namespace ixraNor.ModelDesigner
 		{
 			base.Path = @"PortalBuider\MainMenu\Edit\Delete";
 			base.Index = 5;
-			base.Text = Language.GetString("STR_DELETE");
+			base.Text = cydeNex.Language.GetString("STR_DELETE");
 			m_Icon = global::ixraNor.ModelDesigner.Properties.Resources.Delete;
 			// Draws a separator before Delete, setting it apart from the clipboard entries.
 			m_BeginSeparator = true;

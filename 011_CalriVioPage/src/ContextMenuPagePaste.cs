@@ -1,6 +1,6 @@
 using PortalBuilder.Base;
 using CalriVio.Page;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 using PortalBuilder.IDE;
 using System.Drawing;
 using CalriVio.Page.Properties;
@@ -19,7 +19,7 @@ namespace CalriVio.Page
         {
             this.Path = "CalriVio\\Page\\ContextMenu\\Paste\\";
             this.Index = 2;
-            base.Text = Language.GetString("STR_PASTE");
+            base.Text = cydeNex.Language.GetString("STR_PASTE");
             this.Icon = Resources.Paste;
         }
 

@@ -1,6 +1,6 @@
 using PortalBuilder.Base;
 using CalriVio.Page;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 using PortalBuilder.IDE;
 using System.Drawing;
 using CalriVio.Page.Properties;
@@ -24,7 +24,7 @@ namespace CalriVio.Page
         {
             this.Path = "CalriVio\\Page\\ContextMenu\\Preview\\";
             this.Index = 0;
-            this.Text = Language.GetString("STR_PREVIEW");
+            this.Text = cydeNex.Language.GetString("STR_PREVIEW");
             this.Icon = Resources.Preview;
         }
 

@@ -1,6 +1,6 @@
 using PortalBuilder.Base;
 using CalriVio.Page;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 using PortalBuilder.IDE;
 using System.Drawing;
 using CalriVio.Page.Properties;
@@ -21,7 +21,7 @@ namespace CalriVio.Page
             this.Index = 1;
             // The trailing "..." marks that this command opens a dialog. A separator follows the
             // entry because EndSeparator is set.
-            base.Text = Language.GetString("STR_SEND_TO_SERVER")+"...";
+            base.Text = cydeNex.Language.GetString("STR_SEND_TO_SERVER")+"...";
             this.Icon = Resources.Upload_Server;
             this.EndSeparator = true;
         }

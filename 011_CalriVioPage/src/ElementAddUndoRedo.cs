@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using CalriVio.Model;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 using PortalBuilder.Base.Undo;
 
@@ -53,7 +53,7 @@ namespace CalriVio.Page
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, Language.GetString("STR_CALRIVIO_ERROR"));
+                MessageBox.Show(ex.Message, cydeNex.Language.GetString("STR_CALRIVIO_ERROR"));
             }
             finally
             {
@@ -78,7 +78,7 @@ namespace CalriVio.Page
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, Language.GetString("STR_CALRIVIO_ERROR"));
+                MessageBox.Show(ex.Message, cydeNex.Language.GetString("STR_CALRIVIO_ERROR"));
             }
             finally
             {

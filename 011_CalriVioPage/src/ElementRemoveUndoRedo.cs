@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using CalriVio.Model;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 using PortalBuilder.Base.Undo;
 
@@ -51,7 +51,7 @@ namespace CalriVio.Page
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, Language.GetString("STR_CALRIVIO_ERROR"));
+                MessageBox.Show(ex.Message, cydeNex.Language.GetString("STR_CALRIVIO_ERROR"));
             }
             finally
             {
@@ -77,7 +77,7 @@ namespace CalriVio.Page
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, Language.GetString("STR_CALRIVIO_ERROR"));
+                MessageBox.Show(ex.Message, cydeNex.Language.GetString("STR_CALRIVIO_ERROR"));
             }
             finally
             {

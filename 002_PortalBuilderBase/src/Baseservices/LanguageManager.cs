@@ -39,7 +39,7 @@ namespace PortalBuilder.Base.Baseservices
 			{
 				// Default location is the base directory, then Language\, then the executable name
 				// without extension, e.g. Designer.exe gives <base>Language\Designer\.
-				LanguagePath = AppDomain.CurrentDomain.BaseDirectory + "Language\\" + Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName) + "\\";
+				LanguagePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName)) + Path.DirectorySeparatorChar;
 			}
 
 
@@ -54,7 +54,7 @@ namespace PortalBuilder.Base.Baseservices
 		{
 			LanguagePath = path;
 			// File names are appended directly to this path, so it must end in a backslash.
-			if (!LanguagePath.EndsWith("\\")) LanguagePath += "\\";
+			if (!LanguagePath.EndsWith(Path.DirectorySeparatorChar.ToString())) LanguagePath += Path.DirectorySeparatorChar;
 			// LoadLanguages appends, so the list is cleared first to avoid duplicates.
 			m_Languages.Clear();
 

@@ -27,7 +27,7 @@ namespace PortalBuilder.Base.Baseservices
             m_LogLevel = LogLevelEnum.All;
             m_Name = "Text Log";
             // Open file stream
-            m_Writer = new StreamWriter(@"C:\" + m_LogFile, false);
+            m_Writer = new StreamWriter(Path.Combine(Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory), m_LogFile), false);
             CLogMessage log = new CLogMessage(LogLevelEnum.Info,"Start loggin...");
             this.Add(log);
         }

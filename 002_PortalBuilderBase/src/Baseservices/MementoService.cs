@@ -17,7 +17,7 @@ namespace PortalBuilder.Base.Baseservices
         public MementoService()
         {
             m_DSMemento = new PortalBuilder.Base.Baseservices.Memento.DSMemento();
-            m_MementoFile = System.AppDomain.CurrentDomain.BaseDirectory + "Memento.xml";
+            m_MementoFile = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Memento.xml");
         }
 
         public override void InitilizeService(ConfigCollection config)

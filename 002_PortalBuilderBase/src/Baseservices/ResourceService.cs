@@ -25,8 +25,8 @@ namespace PortalBuilder.Base.Baseservices
         public override void InitilizeService(ConfigCollection config)
         {
             base.InitilizeService(config);
-            ResourceDirctory = System.AppDomain.CurrentDomain.BaseDirectory + @"Resources\"
-                + System.IO.Path.GetFileNameWithoutExtension(System.AppDomain.CurrentDomain.FriendlyName) + "\\";
+            ResourceDirctory = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources",
+                System.IO.Path.GetFileNameWithoutExtension(System.AppDomain.CurrentDomain.FriendlyName)) + Path.DirectorySeparatorChar;
 
             m_DefaultImageResources = Load("Images");
             m_DefaultStringResources = Load("Strings");
@@ -125,7 +125,7 @@ namespace PortalBuilder.Base.Baseservices
 				FileInfo file = new FileInfo(path);
 				if (file.Exists)
 				{
-					if (resType == ResourceFileTypeEnum.Image)
+					if (resType == ResourceFileTypeEnum.Images)
 					{
 						resources = m_ImageResources;
 					}

@@ -2,7 +2,7 @@ using System;
 
 using CalriVio.Model;
 using CalriVio.Elements;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace CalriVio.Elements.Factory
 {

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 using CalriVio.Component;
 using CalriVio.Model;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 using PortalBuilder.Base.Factory;
 using PortalBuilder.Base.Validation;
 

@@ -1,7 +1,7 @@
 using System.Text;
 using PortalBuilder.Base;
 using PortalBuilder.IDE;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace obleRix.Workspace
 {

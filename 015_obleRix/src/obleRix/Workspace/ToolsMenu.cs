@@ -4,7 +4,7 @@ using System.Text;
 using PortalBuilder.Base;
 using PortalBuilder.IDE;
 using Microsoft.Win32;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace obleRix.Workspace
 {

@@ -5,7 +5,7 @@ using PortalBuilder.Base;
 using PortalBuilder.IDE;
 using System.Drawing;
 using obleRix.Workspace;
-using CalriVio.Services.cydeNex;
+using CalriVio.Services;
 
 namespace obleRix.Workspace   
 {
