@@ -63,7 +63,7 @@ namespace CalriVio.Elements
 		{
 			if (m_Owner is ucElementBase)
 			{
-				(m_Owner as ucElementBase).MoveElement(ElementMoveTypeEnum.Up);
+				(m_Owner as ucElementBase).MoveElement(ElementMoveTypeEnum.BringToFront);
 			}
 			return null;
 		}
@@ -87,7 +87,7 @@ namespace CalriVio.Elements
 		{
 			if (m_Owner is ucElementBase)
 			{
-				(m_Owner as ucElementBase).MoveElement(ElementMoveTypeEnum.Down);
+				(m_Owner as ucElementBase).MoveElement(ElementMoveTypeEnum.SendToBack);
 			}
 			return null;
 		}

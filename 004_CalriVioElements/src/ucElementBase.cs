@@ -855,9 +855,9 @@ namespace CalriVio.Elements
 					return LinearGradientMode.Horizontal;
 				case GradientModeEnum.Vertical :
 					return LinearGradientMode.Vertical;
-				case GradientModeEnum.DiagonalUp:
+				case GradientModeEnum.BackwardDiagonal:
 					return LinearGradientMode.BackwardDiagonal;
-				case GradientModeEnum.DiagonalDown:
+				case GradientModeEnum.ForwardDiagonal:
 					return LinearGradientMode.ForwardDiagonal;
 				default:
 					return LinearGradientMode.Horizontal;

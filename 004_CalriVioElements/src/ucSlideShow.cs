@@ -30,7 +30,7 @@ namespace CalriVio.Elements
         protected ucPic pic = new ucPic();
         protected string[] m_ImagePaths;
         protected List<System.Drawing.Image> m_Images = new List<System.Drawing.Image>();
-        protected ImageTransitionEnum m_Transition = ImageTransitionEnum.No_Effect;
+        protected ImageTransitionEnum m_Transition = ImageTransitionEnum.None;
         /// <summary>
         /// Created by SetImages only when at least one image loads and null otherwise, so every use
         /// checks for null.
@@ -197,7 +197,7 @@ namespace CalriVio.Elements
 
             if (m_TransitionEngine != null)
             {
-                if (Transition != ImageTransitionEnum.No_Effect)
+                if (Transition != ImageTransitionEnum.None)
                 {
                     m_TransitionEngine.Start();
                 }

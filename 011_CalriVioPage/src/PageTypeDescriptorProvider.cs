@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
-using ZalmeDor.GUILayer;
 using CalriVio.Model;
 namespace CalriVio.Page
 {

@@ -19,8 +19,6 @@ using System.Runtime.Serialization;
 
 namespace CalriVio.Page
 {
-    public delegate void OnElementActionHandler(object sender, ElementActionEventArgs args);
-
     /// <summary>
     /// Summary description for ucPage.
     /// </summary>
@@ -969,10 +967,10 @@ namespace CalriVio.Page
                 case GradientModeEnum.Vertical:
                     return System.Drawing.Drawing2D.LinearGradientMode.Vertical;
 
-                case GradientModeEnum.DiagonalPositive:
+                case GradientModeEnum.BackwardDiagonal:
                     return System.Drawing.Drawing2D.LinearGradientMode.BackwardDiagonal;
 
-                case GradientModeEnum.DiagonalNegative:
+                case GradientModeEnum.ForwardDiagonal:
                     return System.Drawing.Drawing2D.LinearGradientMode.ForwardDiagonal;
 
                 default:
@@ -1116,7 +1114,7 @@ namespace CalriVio.Page
  
                 switch (args.MoveType)
                 { 
-                    case ElementMoveTypeEnum.MoveDown:
+                    case ElementMoveTypeEnum.BackOne:
                     {
                         int Index = GetElementIndex(sender as IInfoElement);
 
@@ -1127,7 +1125,7 @@ namespace CalriVio.Page
                         }
                     } break;
 
-                    case ElementMoveTypeEnum.MoveFront:
+                    case ElementMoveTypeEnum.BringToFront:
                     {
                         int Index = GetElementIndex(sender as IInfoElement);
                         if (Index != -1)
@@ -1138,18 +1136,18 @@ namespace CalriVio.Page
                         }
                     } break;
 
-                    case ElementMoveTypeEnum.MoveUp:
+                    case ElementMoveTypeEnum.ForwardOne:
                     {
                         int Index = GetElementIndex(sender as IInfoElement);
 
-                        if ((Index != -1) && ((Index - 1) > 0))
+                        if ((Index != -1) && ((Index - 1) >= 0))
                         {
                            m_Elements.Remove(sender as IInfoElement);
                            m_Elements.Insert(sender as IInfoElement , Index - 1);
                         }
                     } break;
 
-                    case ElementMoveTypeEnum.MoveBack:
+                    case ElementMoveTypeEnum.SendToBack:
                     {
                         int Index = GetElementIndex(sender as IInfoElement);
 
@@ -1247,14 +1245,14 @@ namespace CalriVio.Page
         public bool FirePropertyChanging(string property , object oldValue , object newValue)
         {
            if (PropertyChanging != null)
-               PropertyChanging(this , new PropertyChangingEventArgs(property , oldValue , newValue));
+               PropertyChanging(this , new PortalBuilder.Base.Inercept.PropertyChangingEventArgs(property , oldValue , newValue));
            return true;
         }
         
         public void FirePropertyChanged(string property , object oldValue , object newValue)
         {
            if (PropertyChanged != null)
-              PropertyChanged(this , new PropertyChangedEventArgs(property , oldValue , newValue));
+              PropertyChanged(this , new PortalBuilder.Base.Inercept.PropertyChangedEventArgs(property , oldValue , newValue));
         }
 
         #endregion
