@@ -1,7 +1,6 @@
 using System;
 using PortalBuilder.Base;
 using Microsoft.Win32;
-using PortalBuilder.Base.Resources;
 using PortalBuilderTV_Demo_Licence_Generator;
 
 
