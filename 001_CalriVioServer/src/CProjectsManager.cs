@@ -79,7 +79,7 @@ namespace CalriVio.Server
 
                 #region Create the server temp folder
                 // Packages are unpacked under Folder\Temp, one subfolder for each package name.
-                m_WorkingFolder = m_Config.Folder + "\\Temp";
+                m_WorkingFolder = Path.Combine(m_Config.Folder, "Temp");
                 if (!Directory.Exists(m_WorkingFolder))
                     Directory.CreateDirectory(m_WorkingFolder);
                 #endregion
@@ -284,7 +284,7 @@ namespace CalriVio.Server
             IInfoBaseModel Model = null;
             try
             {
-                string WorkingFolder = m_WorkingFolder + "\\" + Path.GetFileNameWithoutExtension(FileName);
+                string WorkingFolder = Path.Combine(m_WorkingFolder, Path.GetFileNameWithoutExtension(FileName));
                 if (!Directory.Exists(WorkingFolder))
                     Directory.CreateDirectory(WorkingFolder);
 
@@ -420,7 +420,7 @@ namespace CalriVio.Server
         /// </summary>
         private void UpdateTimesList()
         {
-            StreamWriter sw = new StreamWriter(m_Config.Folder + "\\" + TIMES_FILE, false);
+            StreamWriter sw = new StreamWriter(Path.Combine(m_Config.Folder, TIMES_FILE), false);
             try
             {
                 #region Update times list

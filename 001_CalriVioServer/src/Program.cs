@@ -3,6 +3,11 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using PortalBuilder.LicenseManager;
 using PortalBuilder.Base;
+using PortalBuilder.Base.License;
+
+// The player's licence request: its demo and last-start ids are the playout server's
+// (CRegistered.DEMO_PLAYOUTSERVER and CLST.LST_PLAYOUTSERVER), its HASP feature is 1.
+[assembly: LicenseRequstAtribute(true, "CalriVio Server", "1.0.0", "82ADA6C0-58A3-4f6a-8206-D2FC9A26CB8F", "0675EA4C-A8B0-4065-AE18-101B959514AF", 1)]
 
 namespace CalriVio.Server
 {

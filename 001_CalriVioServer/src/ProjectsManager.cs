@@ -1,5 +1,4 @@
 using System.Timers;
-using CalriVio.Base.Models;
 using CalriVio.Server.Utils;
 
 namespace CalriVio.Server {

@@ -59,6 +59,18 @@ namespace CalriVio.Model
         {
         }
 
+        public bool Play
+        {
+            get { return false; }
+            set
+            {
+                if (value)
+                    Start();
+                else
+                    Stop();
+            }
+        }
+
         public event SchedulePresentationHandler ScheduleStart;
         public event SchedulePresentationHandler ScheduleEnd;
 

@@ -25,6 +25,11 @@ namespace CalriVio.Model
     /// </summary>
     void Close();
 
+    /// <summary>
+    /// Setting true starts the page, false stops it.
+    /// </summary>
+    bool Play { get; set; }
+
     double Zoom { get; set; }
 
     Color BackgroundColor1 { get; set; }

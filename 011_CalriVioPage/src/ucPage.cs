@@ -108,7 +108,7 @@ namespace CalriVio.Page
 
                 foreach (System.Reflection.PropertyInfo p in Pi)
                 {
-                    if (p.Name == "Zoom")
+                    if (p.Name == "Zoom" || p.Name == "Play")
                         continue;
 
                     try
@@ -383,6 +383,47 @@ namespace CalriVio.Page
         }
 
         #region IInfoPage Members
+
+        [Browsable(false)]
+        public bool Play
+        {
+            get { return m_InPresentation; }
+            set
+            {
+                if (value)
+                    Start();
+                else
+                    Stop();
+            }
+        }
+
+        /// <summary>
+        /// Where the page's face is drawn (its top left corner) and its size, in pixels of a
+        /// display of GraphicsDPIx x GraphicsDPIy.
+        /// </summary>
+        [Browsable(false)]
+        public Point FacePosition
+        {
+            get { return Point.Empty; }
+        }
+
+        [Browsable(false)]
+        public Size FaceSize
+        {
+            get { return new Size((int)(PageSize.Width * Zoom / 100.0f), (int)(PageSize.Height * Zoom / 100.0f)); }
+        }
+
+        [Browsable(false)]
+        public float GraphicsDPIx
+        {
+            get { using (Graphics g = CreateGraphics()) return g.DpiX; }
+        }
+
+        [Browsable(false)]
+        public float GraphicsDPIy
+        {
+            get { using (Graphics g = CreateGraphics()) return g.DpiY; }
+        }
 
         public event SchedulePresentationHandler ScheduleStart;
         public event SchedulePresentationHandler ScheduleEnd;

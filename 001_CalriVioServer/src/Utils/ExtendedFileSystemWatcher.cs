@@ -3,6 +3,11 @@ using System.IO;
 
 namespace CalriVio.Server.Utils
 {
+    /// <summary>
+    /// Handler signature with the sender and an ExtendedFileSystemWatcherEventArgs argument.
+    /// </summary>
+    public delegate void ExtendedFileSystemWatcherHandler(object sender,ExtendedFileSystemWatcherEventArgs args);
+
     public class ExtendedFileSystemWatcherEventArgs : EventArgs
     {
         #region Private Fields
