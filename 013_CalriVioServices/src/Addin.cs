@@ -2,6 +2,7 @@ using PortalBuilder.Base;
 using PortalBuilder.IDE;
 using CalriVio.Services.Toolbar;
 using CalriVio.Services;
+[assembly: CalriVio.Services.Addin]
 namespace CalriVio.Services {
     public class Addin : AddinAttribute {
         public Addin() {        
