@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using PortalBuilder.Base;
 using ixraNor.ModelDesigner.Properties;
 using CalriVio.Services;
-using PortalBuilder.IDE.oXWorkSpace;
+using static PortalBuilder.IDE.oXWorkSpace;
 using PortalBuilder.IDE;
+
+[assembly: ixraNor.ModelDesigner.Addin]
 
 namespace ixraNor.ModelDesigner
 {

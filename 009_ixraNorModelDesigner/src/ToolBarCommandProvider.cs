@@ -1,6 +1,6 @@
 using System;
 using PortalBuilder.IDE;
-using PortalBuilder.IDE.oXWorkSpace;
+using static PortalBuilder.IDE.oXWorkSpace;
 
 namespace ixraNor.ModelDesigner
 {

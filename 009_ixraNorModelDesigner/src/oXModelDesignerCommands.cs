@@ -1,5 +1,5 @@
 using PortalBuilder.Base;
-using PortalBuilder.IDE.oXWorkSpace;
+using static PortalBuilder.IDE.oXWorkSpace;
 using PortalBuilder.IDE;
 
 namespace ixraNor.ModelDesigner

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using PortalBuilder.Base;
 using ixraNor.ModelDesigner.Properties;
-using PortalBuilder.IDE.oXWorkSpace;
+using static PortalBuilder.IDE.oXWorkSpace;
 using PortalBuilder.IDE;
 using CalriVio.Services;
 
@@ -27,7 +27,7 @@ namespace ixraNor.ModelDesigner
 		/// </summary>
 		public override object Run()
 		{
-			return oXCommndFactory.Factory.ExecudeCommand("Undo");
+			return oXCommndFactory.Factory.ExecudeCommand("Undo", null);
 		}
 		/// <summary>
 		/// Menu items work out their state each time the Edit menu opens instead of listening to
@@ -64,7 +64,7 @@ namespace ixraNor.ModelDesigner
 		}
 		public override object Run()
 		{
-			return oXCommndFactory.Factory.ExecudeCommand("Redo");
+			return oXCommndFactory.Factory.ExecudeCommand("Redo", null);
 		}
 
 		/// <summary>
@@ -96,7 +96,7 @@ namespace ixraNor.ModelDesigner
 		}
 		public override object Run()
 		{
-			return oXCommndFactory.Factory.ExecudeCommand("Cut");
+			return oXCommndFactory.Factory.ExecudeCommand("Cut", null);
 		}
 
 		public override void OnParentPopup()
@@ -126,7 +126,7 @@ namespace ixraNor.ModelDesigner
 		}
 		public override object Run()
 		{
-			return oXCommndFactory.Factory.ExecudeCommand("Copy");
+			return oXCommndFactory.Factory.ExecudeCommand("Copy", null);
 		}
 
 		public override void OnParentPopup()
@@ -156,7 +156,7 @@ namespace ixraNor.ModelDesigner
 		}
 		public override object Run()
 		{
-			return oXCommndFactory.Factory.ExecudeCommand("Paste");
+			return oXCommndFactory.Factory.ExecudeCommand("Paste", null);
 		}
 
 		public override void OnParentPopup()
@@ -188,7 +188,7 @@ namespace ixraNor.ModelDesigner
 		}
 		public override object Run()
 		{
-			return oXCommndFactory.Factory.ExecudeCommand("Delete");
+			return oXCommndFactory.Factory.ExecudeCommand("Delete", null);
 		}
 
 		public override void OnParentPopup()

@@ -1,7 +1,7 @@
 using PortalBuilder.IDE;
 using ixraNor.ModelDesigner.Properties;
 using PortalBuilder.Base;
-using PortalBuilder.IDE.oXWorkSpace;
+using static PortalBuilder.IDE.oXWorkSpace;
 
 namespace ixraNor.ModelDesigner
 {

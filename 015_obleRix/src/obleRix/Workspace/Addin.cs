@@ -2,6 +2,8 @@ using System;
 using PortalBuilder.Base;
 using PortalBuilder.IDE;
 
+[assembly: obleRix.Workspace.Addin]
+
 namespace obleRix.Workspace
 {
     [ AttributeUsage(AttributeTargets.Assembly) ]
