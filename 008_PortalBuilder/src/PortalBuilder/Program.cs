@@ -10,7 +10,7 @@ namespace PortalBuilder
     {
         /// <summary>
         /// The designer: reads and builds the add-ins found beside the program, then runs the
-        /// workspace that they set.
+        /// workspace that they set, with the Properties pad.
         /// </summary>
         [STAThread]
         static void Main()
@@ -22,6 +22,9 @@ namespace PortalBuilder
             IWorkspace workSpace = oXWorkSpace.WorkSpace;
             if (workSpace != null)
             {
+                // The Properties pad has no add-in: it is shown here, before PrepareToShow builds
+                // the View menu from the pads.
+                workSpace.ShowPad(new obleRix.PropertyGridPad.ucPropertyGridPad());
                 workSpace.PrepareToShow();
                 Application.Run(workSpace.MainForm);
                 workSpace.Dispose();
