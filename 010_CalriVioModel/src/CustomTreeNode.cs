@@ -9,7 +9,7 @@ using System.IO;
 namespace CalriVio.Model
 {
     [Serializable]
-    public class CustomTreeNode : TreeNode
+    public class CustomTreeNode : TreeNode, ISerializable
     {
         /// <summary>
         /// Fired when the GUID of a node that represents an item changes
@@ -156,6 +156,15 @@ namespace CalriVio.Model
             // Serialize the properties the base class does not know about
             si.AddValue("GUID", this.GUID);
             si.AddValue("IsVurtualDirectory", IsVurtualDirectory);
+        }
+
+        /// <summary>
+        /// Routes the serialization through Serialize, so GUID and IsVurtualDirectory are written
+        /// where TreeNode's own GetObjectData does not call it.
+        /// </summary>
+        void ISerializable.GetObjectData(SerializationInfo si, StreamingContext context)
+        {
+            Serialize(si, context);
         }
 
         /// <summary>

@@ -19,11 +19,11 @@ namespace CalriVio.Services {
         public LibraryService() {
             // Common application data is shared by all users on the machine; the folder is created
             // on first use.
-            m_ElementsDir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\zalmeDor\\CalriVio\\";
+            m_ElementsDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "zalmeDor", "CalriVio") + Path.DirectorySeparatorChar;
             if (!System.IO.Directory.Exists(m_ElementsDir)) {
                 System.IO.Directory.CreateDirectory(m_ElementsDir);
             }
-            m_ElementsVirtualDirFile = m_ElementsDir + "\\Directories.vdir";
+            m_ElementsVirtualDirFile = Path.Combine(m_ElementsDir, "Directories.vdir");
             // Elements load before the virtual folder tree so descriptors exist before folders are
             // read.
             LoadElements();
@@ -169,7 +169,7 @@ namespace CalriVio.Services {
             DirectoryInfo di = new DirectoryInfo(m_ElementsDir);
             DirectoryInfo[] dis = di.GetDirectories();
             foreach (DirectoryInfo Dir in dis) {
-                string elementFile = Dir.FullName + "\\" + Dir.Name + ".isel";
+                string elementFile = Path.Combine(Dir.FullName, Dir.Name + ".isel");
                 if (File.Exists(elementFile)) {
                     try {
                         IInfoElement Element = CInfoBaseModel.Load(elementFile) as IInfoElement; //Load Descriptor

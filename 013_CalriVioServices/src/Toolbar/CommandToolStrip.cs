@@ -13,9 +13,18 @@ namespace CalriVio.Services.Toolbar {
         private IToolBarCommandProvider m_ToolBarCommandProvider;
         protected override void Dispose(bool disposing) {
             m_ToolBarCommandProvider = null;
+            ToolStripItem[] items = new ToolStripItem[Items.Count];
+            Items.CopyTo(items, 0);
             Items.Clear();
             if (disposing && components != null) {
                 components.Dispose();
+            }
+            // The items are disposed with the strip, so their finalizers, which reset images,
+            // never run once the graphics are gone.
+            if (disposing) {
+                foreach (ToolStripItem item in items) {
+                    item.Dispose();
+                }
             }
             base.Dispose(disposing);
         }
