@@ -1,0 +1,149 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using CalriVio.Services;
+using Microsoft.Win32;
+using PortalBuilder.IDE;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Designer")]
+    public class DesignerTests
+    {
+        private readonly DesignerFixture m_Designer;
+
+        public DesignerTests(DesignerFixture designer)
+        {
+            m_Designer = designer;
+        }
+
+        private string Text(string id)
+        {
+            return (string)m_Designer.Texts[id];
+        }
+
+        private ToolStripMenuItem MainMenu(string id)
+        {
+            return m_Designer.Workspace.MainForm.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == Text(id));
+        }
+
+        [Fact]
+        public void StartOpensTheWindowWithPropertiesPadMenusToolbarAndStatusBar()
+        {
+            Form form = m_Designer.Workspace.MainForm;
+            Assert.NotEqual("STR_EDIT", Text("STR_EDIT"));
+            string[] menus = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(item => item.Text).ToArray();
+            Assert.Equal(new[] { Text("STR_EDIT"), Text("STR_VIEW"), Text("STR_TOOLS_MENU"), Text("STR_HELP") },
+                menus.Where(text => text == Text("STR_EDIT") || text == Text("STR_VIEW") || text == Text("STR_TOOLS_MENU") || text == Text("STR_HELP")));
+
+            IPadContent pad = m_Designer.Workspace.GetPadContent("PropertyGridPad");
+            Assert.True(m_Designer.Workspace.WorkspaceLayout.IsPadVisible(pad));
+            Assert.Equal(Text("STR_PROPERTIES_PAD"), pad.Title);
+
+            IToolBarService toolbars = (IToolBarService)ixraNorServices.Services.GetService(typeof(IToolBarService));
+            ToolStrip toolbar = toolbars.HostControl.Controls.OfType<ToolStrip>().Single(strip => strip.Items.Count == 9);
+            Assert.Equal(new[] { "STR_OPEN", "STR_SAVE", "STR_SAVE_ALL", null, "STR_ELEMENT_CUT", "STR_ELEMENT_COPY", "STR_PASTE", "STR_UNDO", "STR_REDO" }.Select(id => id == null ? null : Text(id)),
+                toolbar.Items.Cast<ToolStripItem>().Select(item => item is ToolStripSeparator ? null : item.ToolTipText));
+            Assert.True(form.Contains(toolbar));
+
+            Assert.Equal("Ready.", form.Controls.OfType<StatusStrip>().Single().Items[0].Text);
+        }
+
+        [Fact]
+        public void ClosingWritesLayoutAndMementoAndTheNextStartReadsThemBack()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string layout = Path.Combine(dir, "Workspacelayout.config");
+            File.Delete(layout);
+            File.Delete(Path.Combine(dir, "Memento.xml"));
+            StartAndClose(dir);
+            Assert.True(File.Exists(Path.Combine(dir, "Memento.xml")));
+
+            // The user moved the pad to the left before closing.
+            XmlDocument document = new XmlDocument();
+            document.Load(layout);
+            ((XmlElement)document.SelectSingleNode("//*[@PersistString='PropertyGridPad']")).SetAttribute("DockState", "DockLeft");
+            document.Save(layout);
+            StartAndClose(dir);
+            document.Load(layout);
+            Assert.Equal("DockLeft", ((XmlElement)document.SelectSingleNode("//*[@PersistString='PropertyGridPad']")).GetAttribute("DockState"));
+        }
+
+        private static void StartAndClose(string dir)
+        {
+            var before = X11.Windows("Workspace");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "PortalBuilder.exe") + "\"");
+            start.UseShellExecute = false;
+            using (Process designer = Process.Start(start))
+            {
+                IntPtr window = IntPtr.Zero;
+                for (int i = 0; i < 600 && window == IntPtr.Zero && !designer.HasExited; i++)
+                {
+                    Thread.Sleep(100);
+                    window = X11.Windows("Workspace").Except(before).FirstOrDefault();
+                }
+                Assert.NotEqual(IntPtr.Zero, window);
+                X11.Close(window);
+                Assert.True(designer.WaitForExit(60000));
+                Assert.Equal(0, designer.ExitCode);
+            }
+        }
+
+        [Fact]
+        public void ViewMenuHidesAndShowsThePad()
+        {
+            IPadContent pad = m_Designer.Workspace.GetPadContent("PropertyGridPad");
+            ToolStripMenuItem view = MainMenu("STR_VIEW");
+            ToolStripMenuItem item = view.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == pad.PadName);
+
+            view.ShowDropDown();
+            Assert.True(item.Checked);
+            item.PerformClick();
+            Assert.False(m_Designer.Workspace.WorkspaceLayout.IsPadVisible(pad));
+
+            view.ShowDropDown();
+            Assert.False(item.Checked);
+            item.PerformClick();
+            Assert.True(m_Designer.Workspace.WorkspaceLayout.IsPadVisible(pad));
+        }
+
+        [Fact]
+        public void ToolsLanguageListsTheLanguagesAndTheChosenOneHoldsFromTheNextStart()
+        {
+            ToolStripMenuItem languages = MainMenu("STR_TOOLS_MENU").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == Text("STR_LANGUAGE"));
+            Assert.Equal(new[] { "Македонски", "English" }, languages.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+
+            string current = cydeNex.Language.Language.Name;
+            object chosen = Registry.GetValue(@"HKEY_CURRENT_USER\Software\ZalmeDor\CalriVio", "Language", null);
+            try
+            {
+                ToolStripMenuItem choice = languages.DropDownItems.OfType<ToolStripMenuItem>().First(i => !i.Checked);
+                choice.PerformClick();
+                Assert.Equal(new[] { choice }, languages.DropDownItems.OfType<ToolStripMenuItem>().Where(i => i.Checked));
+
+                // The next start: the workspace is made again and loads the chosen language.
+                using (Form next = (Form)Activator.CreateInstance(m_Designer.Workspace.GetType()))
+                {
+                    Assert.Equal(choice.Text, cydeNex.Language.Language.DisplayName);
+                    Assert.Equal(choice.Text == "English" ? "Edit" : "Уреди", cydeNex.Language.GetString("STR_EDIT"));
+                }
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\ZalmeDor\CalriVio\"))
+                {
+                    if (chosen == null)
+                        key.DeleteValue("Language", false);
+                    else
+                        key.SetValue("Language", chosen);
+                }
+                cydeNex.Language.Load(current);
+            }
+        }
+    }
+}
