@@ -77,8 +77,9 @@ namespace CalriVio.VideoPlayer{
 			Stop();
 			// Release every reference the runtime callable wrapper holds so the graph and its
 			// window go away now, not at garbage collection; a fresh graph is then created so
-			// later calls never touch a released object.
-			while(Marshal.ReleaseComObject(m_FG) > 0)
+			// later calls never touch a released object. A graph that is no COM object (the
+			// stand-in) holds no such references.
+			while(Marshal.IsComObject(m_FG) && Marshal.ReleaseComObject(m_FG) > 0)
 				;
 			m_FG = new FilgraphManagerClass();
 			m_IsLoaded = false;
