@@ -4,6 +4,8 @@ using PortalBuilder.Base.Factory;
 using CalriVio.Model;
 using CalriVio.Services;
 
+[assembly: CalriVio.Elements.Addin]
+
 namespace CalriVio.Elements
 {
 	using Factory;

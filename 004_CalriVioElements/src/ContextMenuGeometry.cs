@@ -45,8 +45,8 @@ namespace CalriVio.Elements
 	}
 
 	/// <summary>
-	/// Bring to front moves the element with ElementMoveTypeEnum.Up, and send to back below uses
-	/// Down.
+	/// Bring to front moves the element with ElementMoveTypeEnum.BringToFront, and send to back
+	/// below uses SendToBack.
 	/// </summary>
 	[oXMenuItemAttribute("CalriVio\\Elements\\ContextMenu\\Elements\\BringToFront\\", 1)]
 	public class ContextMenuElementBringToFront : AbstractMenuCommand

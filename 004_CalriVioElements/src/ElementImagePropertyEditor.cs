@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using CalriVio.Component;
 using CalriVio.Model;
 using CalriVio.Services;
 
@@ -76,9 +75,9 @@ namespace CalriVio.Elements
                         string dataDirectory = string.Empty;
                         if (context.Instance is IInfoBaseModel)
                         {
-                            dataDirectory = ((IInfoBaseModel)context.Instance).ModelDirectory + "\\Data\\";
+                            dataDirectory = Path.Combine(((IInfoBaseModel)context.Instance).ModelDirectory, "Data");
                         }
-                        string destFile = dataDirectory + fi.Name;
+                        string destFile = Path.Combine(dataDirectory, fi.Name);
                         if (!Directory.Exists(dataDirectory))
                         {
                             Directory.CreateDirectory(dataDirectory);
@@ -108,7 +107,7 @@ namespace CalriVio.Elements
                                 if (((IInfoImage)context.Instance).ImagePath != string.Empty)
                                 {
                                     IInfoImage imageElement = (IInfoImage)context.Instance;
-                                    string existingFile = ((IInfoBaseModel)imageElement).ModelDirectory + "\\Data\\" + imageElement.ImagePath;
+                                    string existingFile = Path.Combine(((IInfoBaseModel)imageElement).ModelDirectory, "Data", imageElement.ImagePath);
                                     // The path is cleared before the old file is deleted, so the
                                     // element never points at a removed file. This runs only after
                                     // the new copy has succeeded.
@@ -131,7 +130,7 @@ namespace CalriVio.Elements
                                 if (((IInfoElement)context.Instance).BackgroundImagePath != string.Empty)
                                 {
                                     IInfoElement imageElement = (IInfoElement)context.Instance;
-                                    string existingFile = ((IInfoBaseModel)imageElement).ModelDirectory + "\\Data\\" + imageElement.BackgroundImagePath;
+                                    string existingFile = Path.Combine(((IInfoBaseModel)imageElement).ModelDirectory, "Data", imageElement.BackgroundImagePath);
                                     imageElement.BackgroundImagePath = string.Empty;
                                     if (File.Exists(existingFile))
                                     {
@@ -175,7 +174,7 @@ namespace CalriVio.Elements
             int index = 1;
             do
             {
-                newFileName = string.Format("{0}\\{1} {2}{3}", dir, originalName, index, extension);
+                newFileName = Path.Combine(dir, string.Format("{0} {1}{2}", originalName, index, extension));
                 ++index;
             } while (File.Exists(newFileName));
             return newFileName;

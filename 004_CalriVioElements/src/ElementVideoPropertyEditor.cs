@@ -6,7 +6,6 @@ using System.Windows.Forms.Design;
 using System.Drawing.Design;
 
 using CalriVio.Model;
-using CalriVio.IDEControls.Forms;
 using CalriVio.Services;
 
 namespace CalriVio.Elements
@@ -61,10 +60,10 @@ namespace CalriVio.Elements
                     {
                         // If the instance is not a model, ModelDir stays empty, and the file is
                         // copied relative to the working directory.
-                        ModelDir = (context.Instance as IInfoBaseModel).ModelDirectory + @"\Data\";
+                        ModelDir = System.IO.Path.Combine((context.Instance as IInfoBaseModel).ModelDirectory, "Data");
                     }
 
-                    string DestFileName = ModelDir + info.Name;
+                    string DestFileName = System.IO.Path.Combine(ModelDir, info.Name);
                     if (System.IO.Directory.Exists(ModelDir) == false)
                     {
                         System.IO.Directory.CreateDirectory(ModelDir);
@@ -88,8 +87,8 @@ namespace CalriVio.Elements
                         if ((context.Instance as IInfoVideo).VideoPath != string.Empty)
                         {
                             IInfoVideo video = context.Instance as IInfoVideo;
-                            string Dir = (video as IInfoBaseModel).ModelDirectory + @"\Data\";
-                            string SourceFileName = Dir + video.VideoPath;
+                            string Dir = System.IO.Path.Combine((video as IInfoBaseModel).ModelDirectory, "Data");
+                            string SourceFileName = System.IO.Path.Combine(Dir, video.VideoPath);
                             // The path is cleared through the setter before the old file is
                             // deleted. The setter then finds nothing to delete.
                             video.VideoPath = string.Empty;
@@ -125,7 +124,7 @@ namespace CalriVio.Elements
             int Iterator = 1;
             do
             {
-                NewFileName = string.Format(@"{0}\{1} {2}{3}", Directory, Name, Iterator, Extension);
+                NewFileName = System.IO.Path.Combine(Directory, string.Format("{0} {1}{2}", Name, Iterator, Extension));
                 Iterator++;
             } while (System.IO.File.Exists(NewFileName) == true);
 

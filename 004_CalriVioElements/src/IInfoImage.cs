@@ -18,7 +18,7 @@ namespace CalriVio.Elements
         CategoryAttribute("INFO_IMAGE_OPTTIONS_CATEGORY"),
         DescriptionAttribute("INFO_IMAGE_PATH_DESCRIPTION"),
         DisplayNameAttribute("INFO_IMAGE_PATH_DISPLAY_NAME"),
-        System.ComponentModel.EditorAttribute(typeof(ImgElementPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        System.ComponentModel.EditorAttribute(typeof(ElementImagePropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
         string ImagePath { get; set; }
 
         [Browsable(true),

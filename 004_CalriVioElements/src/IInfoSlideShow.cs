@@ -21,7 +21,7 @@ namespace CalriVio.Elements
         CategoryAttribute("INFO_SLIDE_SHOW_OPTTIONS_CATEGORY"),
         DescriptionAttribute("INFO_SLIDE_SHOW_IMAGE_PATH_DESCRIPTION"),
         DisplayNameAttribute("INFO_SLIDE_SHOW_IMAGE_PATH_DISPLAY_NAME"),
-        System.ComponentModel.EditorAttribute(typeof(ImageCollectionEditorPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        System.ComponentModel.EditorAttribute(typeof(ElementSlideShowPropertyEditor), typeof(System.Drawing.Design.UITypeEditor))]
         string[] ImagePaths { get; set; }
         [Browsable(true),
         CategoryAttribute("INFO_SLIDE_SHOW_TRANSITION_CATEGORY"),

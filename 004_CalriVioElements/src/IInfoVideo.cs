@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Windows.Forms.Design;
 
 using CalriVio.Model;
 using PortalBuilder.Base;

@@ -131,7 +131,7 @@ namespace CalriVio.Elements
 					{
 						pic.Image = null;
 					}
-					string imageFile = ModelDirectory + @"\Data\" + m_ImagePath;
+					string imageFile = System.IO.Path.Combine(ModelDirectory, "Data", m_ImagePath);
 					if(System.IO.File.Exists(imageFile))
 						System.IO.File.Delete(imageFile);
 				}
@@ -293,11 +293,10 @@ namespace CalriVio.Elements
 			base.CopyResourceFiles(DestDir);
 			if(ImagePath != string.Empty)
 			{
-				string sourceFile = ModelDirectory + @"\Data\";
-				sourceFile += this.ImagePath;
+				string sourceFile = System.IO.Path.Combine(ModelDirectory, "Data", this.ImagePath);
 				if(System.IO.File.Exists(sourceFile))
 				{
-					string destFile = GetIfFileNameExists(DestDir + "\\" + ImagePath);
+					string destFile = GetIfFileNameExists(System.IO.Path.Combine(DestDir, ImagePath));
                     // Handle of the top-level window, passed as the owner window of the file
                     // operation.
                     IntPtr hwnd = GetRootParent(this).Handle;
@@ -321,8 +320,7 @@ namespace CalriVio.Elements
 			}
 			if(ImagePath != string.Empty)
 			{
-				string sourceFile = ModelDirectory + @"\Data\";
-				sourceFile += this.ImagePath;
+				string sourceFile = System.IO.Path.Combine(ModelDirectory, "Data", this.ImagePath);
 				if(System.IO.File.Exists(sourceFile))
 				{
 					// Assigning an empty path runs the setter, which deletes the file named by the
@@ -412,7 +410,7 @@ namespace CalriVio.Elements
 			{
 				return;
 			}
-			string fullPath = ModelDirectory + @"\Data\" + ImagePath;
+			string fullPath = System.IO.Path.Combine(ModelDirectory, "Data", ImagePath);
 			if(System.IO.File.Exists(fullPath) == false)
 			{
 				return;

@@ -331,7 +331,7 @@ namespace CalriVio.Elements
                     // property-changed notification and ClockType starts or stops the timer on the
                     // clone; any property that throws is silently left at its default.
                     propValue = Prop.GetValue(this, null);
-                    if (propValue != null && Prop.CanWrite)
+                    if (propValue != null && Prop.CanWrite && Prop.Name != "Clock")
                         Prop.SetValue(clone, propValue, null);
                 }
                 catch (Exception)
@@ -340,9 +340,10 @@ namespace CalriVio.Elements
                 }
 
             }
-            //clone any refernce types
+            //clone any refernce types: the clock and the font are disposed with their owner
             if (m_Clock != null)
                 clone.Clock = (CalriVio.AnalogClock.AnalogClock)(m_Clock.Clone());
+            clone.ElementFont = (Font)m_ElementFont.Clone();
 
             return clone;
         }
@@ -513,7 +514,7 @@ namespace CalriVio.Elements
                 return;
             // Images are resolved relative to the Data folder under the model directory; nothing
             // is loaded while that directory is unknown or the file does not exist.
-            string file = this.ModelDirectory + @"\Data\" + BackgroundImagePath;
+            string file = System.IO.Path.Combine(this.ModelDirectory, "Data", BackgroundImagePath);
             if (!System.IO.File.Exists(file))
                 return;
             if (m_Clock != null)
@@ -554,7 +555,7 @@ namespace CalriVio.Elements
                         // load it once ModelDirectory is set.
                         if (this.ModelDirectory == string.Empty)
                             return;
-                        string file = this.ModelDirectory + @"\Data\" + BackgroundImagePath;
+                        string file = System.IO.Path.Combine(this.ModelDirectory, "Data", BackgroundImagePath);
                         if (!System.IO.File.Exists(file))
                             return;
                         m_Clock.FaceImage = Image.FromFile(file);

@@ -297,7 +297,7 @@ namespace CalriVio.Elements
 						m_BackgroundImage.Dispose();
 						m_BackgroundImage = null;
 					}
-					string ImagePath = ModelDirectory + @"\Data\" + m_BackImagePath;
+					string ImagePath = Path.Combine(ModelDirectory, "Data", m_BackImagePath);
 					if (File.Exists(ImagePath))
 						File.Delete(ImagePath);
 				}
@@ -481,13 +481,13 @@ namespace CalriVio.Elements
 			//Copy the Background Image
 			if (m_BackImagePath != string.Empty)
 			{
-				string SourceImageDir = ModelDirectory + @"\Data\";
+				string SourceImageDir = Path.Combine(ModelDirectory, "Data");
 				if (!Directory.Exists(SourceImageDir))
 					Directory.CreateDirectory(SourceImageDir);
-				string SourcePath = SourceImageDir + m_BackImagePath;
+				string SourcePath = Path.Combine(SourceImageDir, m_BackImagePath);
 				if (File.Exists(SourcePath))
 				{
-					string DestPath = GetIfFileNameExists(DestDir + @"\" + m_BackImagePath);
+					string DestPath = GetIfFileNameExists(Path.Combine(DestDir, m_BackImagePath));
 					IntPtr hWindowHandle = GetRootParent(this).Handle;
                     
 					if (API.APIFileOperation(API.FosFunction.FO_COPY,new string[]{SourcePath},new string[]{DestPath},hWindowHandle,API.FofFlags.FOF_NOCONFIRMATION))
@@ -502,10 +502,10 @@ namespace CalriVio.Elements
 		{
 			if (BackgroundImagePath != string.Empty)
 			{
-				string SourceImageDir = ModelDirectory + @"\Data\";
+				string SourceImageDir = Path.Combine(ModelDirectory, "Data");
 				if (!Directory.Exists(SourceImageDir))
 					Directory.CreateDirectory(SourceImageDir);
-				string ImagePath = SourceImageDir + BackgroundImagePath;
+				string ImagePath = Path.Combine(SourceImageDir, BackgroundImagePath);
 				if (File.Exists(ImagePath))
 				{
 					BackgroundImagePath = string.Empty;
@@ -967,7 +967,7 @@ namespace CalriVio.Elements
 			}
 			if (this.ModelDirectory == string.Empty)
 				return;
-			string path = ModelDirectory + @"\Data\" + BackgroundImagePath;
+			string path = Path.Combine(ModelDirectory, "Data", BackgroundImagePath);
 			if (!File.Exists(path))
 				return;
 			if (m_BackgroundImage != null)
@@ -987,7 +987,7 @@ namespace CalriVio.Elements
 					m_BackgroundImage.Dispose();
 				if (this.ModelDirectory == string.Empty)
 					return;
-				string path = ModelDirectory + @"\Data\" + BackgroundImagePath;
+				string path = Path.Combine(ModelDirectory, "Data", BackgroundImagePath);
 				if (File.Exists(path))
  					File.Delete(path);
 			}
@@ -1002,7 +1002,7 @@ namespace CalriVio.Elements
 			int i =1;
 			do
 			{
-				retVal = file.Directory + @"\" + file.Name.Replace(file.Extension,"") + "_" + i.ToString() + file.Extension;
+				retVal = Path.Combine(file.DirectoryName, file.Name.Replace(file.Extension,"") + "_" + i.ToString() + file.Extension);
 				i++;
 			}
 			while (File.Exists(retVal));

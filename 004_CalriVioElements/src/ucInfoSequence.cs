@@ -6,7 +6,6 @@ namespace CalriVio.Elements
     using System.Drawing;
     using System.Runtime.Serialization;
     using System.Windows.Forms;
-    using CalriVio.Drawing;
     using CalriVio.Model;
     using CalriVio.Services;
     using Timer = System.Timers.Timer;
@@ -220,7 +219,7 @@ namespace CalriVio.Elements
             {
                 CInfoElementDuration elementClone = new CInfoElementDuration();
                 elementClone.Duration = element.Duration;
-                elementClone.Element = (IInfoElement)element.Element.Clone();
+                elementClone.Element = (IInfoElement)((ICloneable)element.Element).Clone();
 
                 seq.Elements.Add(elementClone);
             }
@@ -345,7 +344,13 @@ namespace CalriVio.Elements
         }
 
         #region Component Designer generated code
-        protected override void Dispose(bool disposing) { if (disposing && (components != null)) components.Dispose(); base.Dispose(disposing); }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null)) components.Dispose();
+            // The elements are this sequence's own and are not always among its Controls.
+            if (disposing) CleanUp();
+            base.Dispose(disposing);
+        }
         private void InitializeComponent() { }
         #endregion
     }

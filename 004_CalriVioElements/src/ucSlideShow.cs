@@ -7,7 +7,6 @@ namespace CalriVio.Elements
     using System.Drawing.Drawing2D;
     using System.IO;
     using System.Windows.Forms;
-    using CalriVio.Controls;
     using CalriVio.IDEControls;
     using CalriVio.IDEControls.FileAPI;
     using CalriVio.ImageEffects;
@@ -302,12 +301,12 @@ namespace CalriVio.Elements
                 {
                     if (this.ImagePaths[i] != string.Empty)
                     {
-                        string imagesDir = ModelDirectory + "\\" + "Data" + "\\";
-                        string destFilePath = imagesDir + this.ImagePaths[i];
+                        string imagesDir = Path.Combine(ModelDirectory, "Data");
+                        string destFilePath = Path.Combine(imagesDir, this.ImagePaths[i]);
 
                         if (File.Exists(destFilePath))
                         {
-                            string destFilePath2 = DestDir + "\\" + this.ImagePaths[i];
+                            string destFilePath2 = Path.Combine(DestDir, this.ImagePaths[i]);
                             destFilePath2 = GetIfFileNameExists(destFilePath2);
 
                             destPath.Add(destFilePath2);
@@ -355,8 +354,8 @@ namespace CalriVio.Elements
                 {
                     if (this.ImagePaths[i] != string.Empty)
                     {
-                        string imagesDir = ModelDirectory + "\\" + "Data" + "\\";
-                        string destFilePath = imagesDir + this.ImagePaths[i];
+                        string imagesDir = Path.Combine(ModelDirectory, "Data");
+                        string destFilePath = Path.Combine(imagesDir, this.ImagePaths[i]);
 
                         if (File.Exists(destFilePath))
                         {
@@ -512,11 +511,11 @@ namespace CalriVio.Elements
         /// </summary>
         private void SetImage(string ImagePath)
         {
-            string imagesDir = ModelDirectory + "\\" + "Data" + "\\";
+            string imagesDir = Path.Combine(ModelDirectory, "Data");
             if (!Directory.Exists(imagesDir))
                 return;
 
-            string destFilePath = imagesDir + ImagePath;
+            string destFilePath = Path.Combine(imagesDir, ImagePath);
             if (File.Exists(destFilePath))
             {
                 Image image = Image.FromFile(destFilePath);

@@ -11,7 +11,6 @@ using PortalBuilder.Base.Inercept;
 
 using CalriVio.Model;
 using CalriVio.VideoPlayer;
-using CalriVio.IDEControls.Forms;
 using CalriVio.Elements.Factory;
 using CalriVio.Services;
 
@@ -86,7 +85,7 @@ namespace CalriVio.Elements
                 // must not share one file name.
                 if ((m_IsVideoLoaded == true) && (m_VideoPath != string.Empty))
                 {
-                    string FileName = ModelDirectory + @"\Data\" + m_VideoPath;
+                    string FileName = System.IO.Path.Combine(ModelDirectory, "Data", m_VideoPath);
                     if (System.IO.File.Exists(FileName) == true)
                     {
                         System.IO.File.Delete(FileName);
@@ -304,7 +303,7 @@ namespace CalriVio.Elements
                 // error.
                 if (System.IO.Directory.Exists(m_ModelDir) == false) return;
 
-                string FileName = m_ModelDir + @"\Data\" + m_VideoPath;
+                string FileName = System.IO.Path.Combine(m_ModelDir, "Data", m_VideoPath);
                 if (System.IO.File.Exists(FileName) == false) return;
                 m_Player.Load(FileName, this.StartTime, this.EndTime);
                 // An EndTime of 0 means "to the end". The first load replaces it with the real
@@ -427,13 +426,13 @@ namespace CalriVio.Elements
 
             if (VideoPath != string.Empty)
             {
-                string Dir = ModelDirectory + @"\Data\";
-                string SourceFileName = Dir + VideoPath;
+                string Dir = System.IO.Path.Combine(ModelDirectory, "Data");
+                string SourceFileName = System.IO.Path.Combine(Dir, VideoPath);
                 if (System.IO.File.Exists(SourceFileName) == true)
                 {
                     // A free name is chosen in the destination, and the copy refers to that name
                     // afterwards.
-                    string DestFileName = GetIfFileNameExists(DestDir + @"\" + VideoPath);
+                    string DestFileName = GetIfFileNameExists(System.IO.Path.Combine(DestDir, VideoPath));
 
                     IntPtr Handle = GetRootParent(this).Handle;
                     bool Result = IDEControls.FileAPI.API.APIFileOperation(IDEControls.FileAPI.API.FosFunction.FO_COPY, new string[] { SourceFileName }, new string[] { DestFileName }, Handle, IDEControls.FileAPI.API.FofFlags.FOF_NOCONFIRMATION);
@@ -453,8 +452,8 @@ namespace CalriVio.Elements
 
             if (VideoPath != string.Empty)
             {
-                string Dir = ModelDirectory + @"\Data\";
-                string SourceFileName = Dir + VideoPath;
+                string Dir = System.IO.Path.Combine(ModelDirectory, "Data");
+                string SourceFileName = System.IO.Path.Combine(Dir, VideoPath);
                 if (System.IO.File.Exists(SourceFileName) == true)
                 {
                     // The path is cleared first, through the setter, which already deletes the

@@ -5,8 +5,8 @@ namespace CalriVio.Model
     [Serializable]
     public class CInfoElementDuration
     {
-        private object m_Element = new object();
-        public object Element
+        private IInfoElement m_Element;
+        public IInfoElement Element
         {
             get { return m_Element; }
             set { m_Element = value; }

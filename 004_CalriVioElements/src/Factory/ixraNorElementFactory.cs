@@ -1,10 +1,8 @@
 using System.Windows.Forms;
 
-using CalriVio.Component;
 using CalriVio.Model;
 using CalriVio.Services;
 using PortalBuilder.Base.Factory;
-using PortalBuilder.Base.Validation;
 
 namespace CalriVio.Elements.Factory
 {
