@@ -1,3 +1,5 @@
+[assembly: CalriVio.Page.Addin]
+
 namespace CalriVio.Page
 {
     using PortalBuilder.Base;

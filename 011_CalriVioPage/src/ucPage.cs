@@ -643,9 +643,9 @@ namespace CalriVio.Page
 
         public void ClearAllElements()
         {
-            foreach (IInfoElement Element in m_Elements)
+            while (m_Elements.Count > 0)
             {
-                RemoveElement(Element);
+                RemoveElement(m_Elements[0]);
             }
         }
 
@@ -796,7 +796,7 @@ namespace CalriVio.Page
         {
             try
             {
-               string DestinationPath = ModelDirectory + "\\Data\\";
+               string DestinationPath = Path.Combine(ModelDirectory, "Data");
                if (!Directory.Exists(DestinationPath))
                {
                   Directory.CreateDirectory(DestinationPath);
