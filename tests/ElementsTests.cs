@@ -1,0 +1,289 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using CalriVio.Elements;
+using CalriVio.Elements.Factory;
+using CalriVio.Model;
+using CalriVio.Page;
+using PortalBuilder.Base;
+using PortalBuilder.Base.Factory;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Designer")]
+    public class ElementsTests : IDisposable
+    {
+        private static bool s_Joined;
+        private readonly Form m_Form = new Form();
+        private ucPage m_Player;
+
+        public ElementsTests()
+        {
+            JoinAddins();
+            m_Form.StartPosition = FormStartPosition.Manual;
+            m_Form.Location = new Point(0, 0);
+            m_Form.ClientSize = new Size(700, 500);
+        }
+
+        /// <summary>Ends the page as the player does: Stop, Close, then the window goes.</summary>
+        public void Dispose()
+        {
+            if (m_Player != null)
+            {
+                m_Player.Stop();
+                m_Player.Close();
+            }
+            m_Form.Dispose();
+        }
+
+        /// <summary>
+        /// Builds the elements and page add-ins from their manifests, as the designer does, once.
+        /// </summary>
+        private static void JoinAddins()
+        {
+            if (s_Joined)
+                return;
+            s_Joined = true;
+            string dir = Dirs.New();
+            foreach (string name in new[] { "CalriVio.Elements", "CalriVio.Page" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name + ".pbaddin"), Path.Combine(dir, name + ".pbaddin"));
+            IPortalAddinManager manager = PortalAddingManager.Manager;
+            string oldPath = manager.AddinPath;
+            manager.AddinPath = dir;
+            manager.Addins.Clear();
+            try
+            {
+                manager.ReadAddins();
+                Assert.Equal(new[] { "30 CalriVio.Elements", "40 CalriVio.Page" }, new[] { ((PixelAddin)manager.Addins[0]).Name, ((PixelAddin)manager.Addins[1]).Name });
+                foreach (PixelAddin addin in manager.Addins)
+                    addin.Runtime.RuntimeAssemblies[0] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName((string)addin.Runtime.RuntimeAssemblies[0]));
+                manager.BuildAddins();
+            }
+            finally
+            {
+                manager.Addins.Clear();
+                manager.AddinPath = oldPath;
+            }
+        }
+
+        private static IInfoElement Make(string type)
+        {
+            return oXFactory<IInfoElement, CInfoElementBuilder>.Factory.Create(type);
+        }
+
+        private static void Pump(int ms)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < ms)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+        }
+
+        private static bool PumpUntil(Func<bool> done, int ms)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.ElapsedMilliseconds > ms)
+                    return false;
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            return true;
+        }
+
+        /// <summary>What the screen shows at the middle of the control.</summary>
+        private static Color Seen(Control control)
+        {
+            Application.DoEvents();
+            using (Bitmap shot = Shot(control))
+                return shot.GetPixel(shot.Width / 2, shot.Height / 2);
+        }
+
+        private static Bitmap Shot(Control control)
+        {
+            Bitmap shot = new Bitmap(control.Width, control.Height);
+            using (Graphics g = Graphics.FromImage(shot))
+                g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
+            return shot;
+        }
+
+        private static bool Same(Bitmap a, Bitmap b)
+        {
+            for (int x = 0; x < a.Width; x += 2)
+                for (int y = 0; y < a.Height; y += 2)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y))
+                        return false;
+            return true;
+        }
+
+        /// <summary>A folder holding Data\name, a picture of one colour, as a library element has.</summary>
+        private static string Library(params KeyValuePair[] pictures)
+        {
+            string dir = Dirs.New();
+            Directory.CreateDirectory(Path.Combine(dir, "Data"));
+            foreach (KeyValuePair picture in pictures)
+            {
+                using (Bitmap bitmap = new Bitmap(64, 48))
+                {
+                    using (Graphics g = Graphics.FromImage(bitmap))
+                        g.Clear(picture.Colour);
+                    bitmap.Save(Path.Combine(dir, "Data", picture.Name), System.Drawing.Imaging.ImageFormat.Png);
+                }
+            }
+            return dir;
+        }
+
+        public struct KeyValuePair
+        {
+            public string Name;
+            public Color Colour;
+            public KeyValuePair(string name, Color colour) { Name = name; Colour = colour; }
+        }
+
+        /// <summary>
+        /// Puts the element on a page, saves the page and loads it, then plays it the way the player
+        /// does: a new ucPage, SetPage, Init, shown, Start. Returns the played copy of the element.
+        /// </summary>
+        private IInfoElement Play(IInfoElement element)
+        {
+            string dir = Dirs.New();
+            ucPage page = new ucPage();
+            page.ModelDirectory = dir;
+            page.PageSize = new Size(640, 480);
+            element.ModelPosition = new Point(20, 20);
+            element.ModelSize = new Size(300, 200);
+            page.InsertNewElement(element);
+            string file = Path.Combine(dir, "Page.ispg");
+            page.Save(file);
+
+            IInfoPage loaded = (IInfoPage)CInfoBaseModel.Load(file);
+            Assert.NotNull(loaded);
+            ucPage player = m_Player = new ucPage();
+            player.SetPage(loaded);
+            player.Init();
+            loaded.Close();
+            ((Control)loaded).Dispose();
+            page.Dispose();
+            m_Form.Controls.Add(player);
+            m_Form.Show();
+            player.Start();
+            Pump(100);
+            return Assert.Single(player.Elements);
+        }
+
+        private static object Field(object target, string name)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return field.GetValue(target);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        [Theory]
+        [InlineData(ClockTypeEnum.Digital)]
+        [InlineData(ClockTypeEnum.Analog)]
+        public void ClockShowsTheTimeAndTicks(ClockTypeEnum kind)
+        {
+            ucClock clock = (ucClock)Make("ucClock");
+            clock.ClockType = kind;
+            clock.ElementForeColor = Color.White;
+            clock.ElementFont = new Font("Arial", 20);
+            clock = (ucClock)Play(clock);
+            Assert.Equal(kind, clock.ClockType);
+
+            Pump(200);
+            using (Bitmap before = Shot(clock))
+            {
+                Pump(1100);
+                using (Bitmap after = Shot(clock))
+                    Assert.False(Same(before, after), "the clock did not tick");
+            }
+        }
+
+        [Fact]
+        public void TextMovesWithItsEffect()
+        {
+            ucText text = (ucText)Make("ucText");
+            text.ElementText = "Breaking news";
+            text.ElementForeColor = Color.Yellow;
+            text.Effect = TextEffectEnum.Scroll;
+            text.EffectDirection = DirectionEnum.Left;
+            text.ScrollSpeed = 80;
+            text.EffectDuration = 2;
+            text = (ucText)Play(text);
+
+            Bitmap before = Shot(text);
+            Pump(300);
+            Assert.False(Same(before, Shot(text)));
+        }
+
+        [Fact]
+        public void ImageFromTheDataFolderComesInWithItsTransition()
+        {
+            ucImage image = (ucImage)Make("ucImage");
+            image.ModelDirectory = Library(new KeyValuePair("red.png", Color.Red));
+            image.ImagePath = "red.png";
+            image.Transition = ImageTransitionEnum.Circle_Outside;
+            image.TransitionDuration = 20;
+            image.RoundedCorners = true;
+            image.BorderWidth = 4;
+            image = (ucImage)Play(image);
+
+            Assert.True(File.Exists(Path.Combine(image.ModelDirectory, "Data", image.ImagePath)));
+            Control pic = image.Controls[0];
+            Func<int, bool> red = x => { using (Bitmap shot = Shot(pic)) return shot.GetPixel(x, shot.Height / 2).ToArgb() == Color.Red.ToArgb(); };
+            // The circle grows from the middle: the middle is red before the edge is.
+            Assert.True(PumpUntil(() => red(pic.Width / 2), 3000), "the image never showed");
+            Assert.False(red(3));
+            Assert.True(PumpUntil(() => red(3), 3000), "the transition never ended");
+        }
+
+        [Fact]
+        public void SlideShowShowsItsImagesInTurnAndLoops()
+        {
+            ucSlideShow show = (ucSlideShow)Make("ucSlideShow");
+            show.ModelDirectory = Library(new KeyValuePair("red.png", Color.Red), new KeyValuePair("blue.png", Color.Blue));
+            show.ImagePaths = new[] { "red.png", "blue.png" };
+            show.RandomTransition = true;
+            show.TransitionDuration = 5;
+            show = (ucSlideShow)Play(show);
+
+            foreach (Color colour in new[] { Color.Red, Color.Blue, Color.Red })
+                Assert.True(PumpUntil(() => Seen(show).ToArgb() == colour.ToArgb(), 3000), colour.Name + " did not come");
+        }
+
+        [Fact]
+        public void SequenceShowsItsElementsInTurnEachForItsDuration()
+        {
+            ucInfoSequence sequence = (ucInfoSequence)Make("ucInfoSequence");
+            foreach (string words in new[] { "first", "second" })
+            {
+                ucText text = (ucText)Make("ucText");
+                text.ElementText = words;
+                CInfoElementDuration item = new CInfoElementDuration();
+                item.Element = text;
+                item.Duration = 1;
+                sequence.Elements.Add(item);
+            }
+            sequence = (ucInfoSequence)Play(sequence);
+
+            Func<string> shown = () => sequence.Controls.Count == 1 ? ((ucText)sequence.Controls[0]).ElementText : null;
+            Assert.Equal("first", shown());
+            Assert.True(PumpUntil(() => shown() == "second", 3000));
+            Assert.True(PumpUntil(() => shown() == "first", 3000));
+        }
+    }
+}
