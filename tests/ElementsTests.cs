@@ -1,4 +1,7 @@
 using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Linq;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -7,12 +10,15 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using CalriVio.VideoPlayer;
 using CalriVio.Elements;
 using CalriVio.Elements.Factory;
 using CalriVio.Model;
 using CalriVio.Page;
 using PortalBuilder.Base;
 using PortalBuilder.Base.Factory;
+using QuartzTypeLib;
 using Xunit;
 
 namespace Tests
@@ -284,6 +290,224 @@ namespace Tests
             Assert.Equal("first", shown());
             Assert.True(PumpUntil(() => shown() == "second", 3000));
             Assert.True(PumpUntil(() => shown() == "first", 3000));
+        }
+
+        /// <summary>An AVI file whose main header tells its length: frames of 0.1 s.</summary>
+        private static void WriteAvi(string file, int frames)
+        {
+            byte[] head = new byte[56];
+            Encoding.ASCII.GetBytes("RIFF").CopyTo(head, 0);
+            Encoding.ASCII.GetBytes("AVI LIST").CopyTo(head, 8);
+            Encoding.ASCII.GetBytes("hdrlavih").CopyTo(head, 20);
+            BitConverter.GetBytes(100000).CopyTo(head, 32);
+            BitConverter.GetBytes(frames).CopyTo(head, 48);
+            File.WriteAllBytes(file, head);
+        }
+
+        [Fact]
+        public void VideoPlaysItsFileTrimmedMutedAndLooping()
+        {
+            ucVideo video = (ucVideo)Make("ucVideo");
+            video.ModelDirectory = Library();
+            WriteAvi(Path.Combine(video.ModelDirectory, "Data", "clip.avi"), 20);
+            video.VideoPath = "clip.avi";
+            video.StartTime = 0.5;
+            video.EndTime = 0.9;
+            video.Mute = true;
+            video.Loop = true;
+            video = (ucVideo)Play(video);
+
+            Player player = (Player)Field(video, "m_Player");
+            FilgraphManagerClass graph = (FilgraphManagerClass)Field(player, "m_FG");
+            Assert.Equal(Path.Combine(video.ModelDirectory, "Data", "clip.avi"), graph.FileName);
+            Assert.Equal(2.0, player.Duration, 3);
+            Assert.True(player.Mute);
+            Assert.True(graph.Running);
+            Assert.Equal(0.9, graph.StopTime, 3);
+            // Past the trimmed end it starts again from the trimmed start.
+            Pump(1000);
+            Assert.True(graph.Running);
+            Assert.InRange(graph.CurrentPosition, 0.5, 0.9);
+        }
+
+        [Fact]
+        public void WebPageShowsItsUrlAndRefreshesPeriodically()
+        {
+            ucWebPage web = (ucWebPage)Make("ucWebPage");
+            web.URL = "http://127.0.0.1:1/news";
+            web.RefreshPeriod = 2;
+            web = (ucWebPage)Play(web);
+
+            Assert.Equal("http://127.0.0.1:1/news", web.URL);
+            Assert.True(((WebBrowser)Field(web, "webBrowser1")).Visible);
+            System.Windows.Forms.Timer refresh = (System.Windows.Forms.Timer)Field(web, "timer1");
+            Assert.True(refresh.Enabled);
+            Assert.Equal(2 * 60 * 1000, refresh.Interval);
+            Assert.False(((System.Windows.Forms.Timer)Field(web, "timer2")).Enabled);
+        }
+
+        [Fact]
+        public void RssReadsTheFeedAndShowsEachItemsLinkInTurn()
+        {
+            HttpListener server = new HttpListener();
+            int port = 19000 + new Random().Next(900);
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            int requests = 0;
+            server.BeginGetContext(delegate (IAsyncResult result)
+            {
+                HttpListenerContext context = server.EndGetContext(result);
+                Interlocked.Increment(ref requests);
+                byte[] feed = Encoding.UTF8.GetBytes("<rss><channel><title>News</title>" +
+                    "<item><title>One</title><link>http://127.0.0.1/one</link></item>" +
+                    "<item><title>Two</title><guid>http://127.0.0.1/two</guid></item>" +
+                    "<item><title>Three</title><link>http://127.0.0.1/three</link></item></channel></rss>");
+                context.Response.OutputStream.Write(feed, 0, feed.Length);
+                context.Response.Close();
+            }, null);
+            try
+            {
+                ucRSS rss = (ucRSS)Make("ucRSS");
+                rss.URL = "http://127.0.0.1:" + port + "/feed";
+                rss.ChangeContentPeriod = 1;
+                rss = (ucRSS)Play(rss);
+
+                System.Collections.Generic.List<string> links = (System.Collections.Generic.List<string>)Field(rss, "m_RSSLinks");
+                Assert.True(PumpUntil(() => links.Count == 3, 5000), "the feed was not read");
+                Assert.Equal(1, requests);
+                Assert.Equal(new[] { "http://127.0.0.1/one", "http://127.0.0.1/two", "http://127.0.0.1/three" }, links);
+                System.Windows.Forms.Timer change = (System.Windows.Forms.Timer)Field(rss, "timer2");
+                Assert.True(PumpUntil(() => change.Enabled, 2000));
+                Assert.Equal(60 * 1000, change.Interval);
+                MethodInfo next = typeof(ucRSS).GetMethod("timer2_Tick", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (int shown in new[] { 1, 2, 0 })
+                {
+                    next.Invoke(rss, new object[] { change, EventArgs.Empty });
+                    Assert.Equal(shown, Field(rss, "m_CurrentLink"));
+                }
+            }
+            finally
+            {
+                server.Close();
+            }
+        }
+
+        private static GridItem Find(GridItem item, string label)
+        {
+            if (item.Label == label)
+                return item;
+            foreach (GridItem child in item.GridItems)
+            {
+                GridItem found = Find(child, label);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void DoubleClickOpensTheSettingsDialogWhoseEditorsChangeTheElement()
+        {
+            ucPage page = new ucPage();
+            page.ModelDirectory = Dirs.New();
+            m_Form.Controls.Add(page);
+            m_Form.Show();
+            ucImage image = (ucImage)Make("ucImage");
+            image.ModelPosition = new Point(200, 100);
+            page.InsertNewElement(image);
+
+            bool shown = false;
+            Exception error = null;
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+            user.Interval = 50;
+            user.Tick += delegate
+            {
+                frmElementConfig dialog = Application.OpenForms.OfType<frmElementConfig>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible)
+                    return;
+                user.Stop();
+                try
+                {
+                    // The grid shows the element's own settings; a choice there is the element's.
+                    PropertyGrid grid = dialog.Controls.OfType<PropertyGrid>().Single();
+                    shown = grid.SelectedObject == image && image.FindForm() == dialog;
+                    GridItem root = grid.SelectedGridItem;
+                    while (root.Parent != null)
+                        root = root.Parent;
+                    GridItem transition = Find(root, "Transition");
+                    transition.PropertyDescriptor.SetValue(grid.SelectedObject, ImageTransitionEnum.Wheel_4Axes);
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                dialog.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<CalriVio.IDEControls.ucOKButton>()).Single().PerformClick();
+            };
+            user.Start();
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(image, new object[] { EventArgs.Empty });
+            user.Dispose();
+
+            Assert.Null(error);
+            Assert.True(shown, "the dialog did not hold the element");
+            Assert.Equal(ImageTransitionEnum.Wheel_4Axes, image.Transition);
+            Assert.Same(page, image.Parent);
+            Assert.Equal(new Point(200, 100), image.Location);
+        }
+
+        [Fact]
+        public void TransitionEditorPicksATransitionFromItsList()
+        {
+            ucImage image = (ucImage)Make("ucImage");
+            PropertyDescriptor transition = TypeDescriptor.GetProperties(typeof(IInfoImage))["Transition"];
+            UITypeEditor editor = (UITypeEditor)transition.GetEditor(typeof(UITypeEditor));
+            Editing editing = new Editing(image, transition, list => ((ListBox)list).SelectedItem = ImageTransitionEnum.Wheel_4Axes);
+            Assert.Equal(UITypeEditorEditStyle.DropDown, editor.GetEditStyle(editing));
+            Assert.Equal(ImageTransitionEnum.Wheel_4Axes, editor.EditValue(editing, editing, ImageTransitionEnum.None));
+        }
+
+        /// <summary>The property grid's side of an edit: the element edited and a drop-down that picks.</summary>
+        private class Editing : ITypeDescriptorContext, IWindowsFormsEditorService
+        {
+            private readonly Action<Control> m_Pick;
+            public Editing(object instance, PropertyDescriptor property, Action<Control> pick)
+            {
+                Instance = instance;
+                PropertyDescriptor = property;
+                m_Pick = pick;
+            }
+            public IContainer Container { get { return null; } }
+            public object Instance { get; private set; }
+            public PropertyDescriptor PropertyDescriptor { get; private set; }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+            public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { m_Pick(control); }
+            public DialogResult ShowDialog(Form dialog) { return dialog.ShowDialog(); }
+        }
+
+        [Fact]
+        public void CopiesOwnTheirPartsAndPagesAndSequencesLetGoOfTheirElements()
+        {
+            ucClock clock = (ucClock)Make("ucClock");
+            clock.ClockType = ClockTypeEnum.Analog;
+            ucClock copy = (ucClock)clock.Clone();
+            Assert.False(clock.Clock.IsDisposed);
+            Assert.Contains(clock.Clock, clock.Controls.Cast<Control>());
+            Assert.NotSame(clock.ElementFont, copy.ElementFont);
+
+            ucInfoSequence sequence = (ucInfoSequence)Make("ucInfoSequence");
+            CInfoElementDuration item = new CInfoElementDuration();
+            item.Element = Make("ucText");
+            sequence.Elements.Add(item);
+            sequence.Dispose();
+            Assert.True(item.Element.LayoutControl.IsDisposed);
+
+            ucPage page = new ucPage();
+            page.InsertNewElement(Make("ucText"));
+            page.InsertNewElement(Make("ucText"));
+            page.ClearAllElements();
+            Assert.Empty(page.Elements);
         }
     }
 }

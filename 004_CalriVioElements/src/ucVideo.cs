@@ -471,6 +471,9 @@ namespace CalriVio.Elements
             // and loads the video through its VideoPath setter.
             ucVideo video = new ucVideo();
             CloneBase(video);
+            // The trim comes first: setting VideoPath below loads the file with it.
+            video.StartTime = StartTime;
+            video.EndTime = EndTime;
 
             System.Reflection.PropertyInfo[] properties = typeof(IInfoVideo).GetProperties();
             foreach (System.Reflection.PropertyInfo property in properties)

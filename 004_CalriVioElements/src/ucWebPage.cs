@@ -350,12 +350,13 @@ namespace CalriVio.Elements
             // The elapsed time is reset so each presentation starts scrolling from the beginning
             // of the page.
             m_ScrollElapsedTime = 0;
-            // Both the reload timer and the scroll timer run only when a URL is set and a scroll
-            // type other than None is chosen.
-            if (URL != string.Empty && this.ScrollType != ScrollTypeEnum.None)
+            // With a URL set, the reload timer runs; the scroll timer runs only when a scroll type
+            // other than None is chosen.
+            if (URL != string.Empty)
             {
                 this.timer1.Start();
-                this.timer2.Start();
+                if (this.ScrollType != ScrollTypeEnum.None)
+                    this.timer2.Start();
             }
         }
         /// <summary>
