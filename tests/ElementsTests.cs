@@ -412,30 +412,47 @@ namespace Tests
             page.ModelDirectory = Dirs.New();
             m_Form.Controls.Add(page);
             m_Form.Show();
-            ucImage image = (ucImage)Make("ucImage");
-            image.ModelPosition = new Point(200, 100);
-            page.InsertNewElement(image);
+            ucText text = (ucText)Make("ucText");
+            text.ElementText = "Old";
+            text.ModelPosition = new Point(200, 100);
+            page.InsertNewElement(text);
 
-            bool shown = false;
+            bool shown = false, edited = false;
             Exception error = null;
-            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
-            user.Interval = 50;
-            user.Tick += delegate
+            // Two hands: a timer does not tick again while its own tick waits in a dialog.
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer(), other = new System.Windows.Forms.Timer();
+            EventHandler act = delegate
             {
-                frmElementConfig dialog = Application.OpenForms.OfType<frmElementConfig>().FirstOrDefault();
-                if (dialog == null || !dialog.Visible)
+                foreach (Form window in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (window.Visible && window != m_Form && !(window is frmElementConfig) && !(window is frmTextEditor))
+                    {
+                        error = new Exception("unexpected window");
+                        window.Close();
+                    }
+                }
+                frmTextEditor editor = Application.OpenForms.OfType<frmTextEditor>().FirstOrDefault();
+                if (editor != null && editor.Visible)
+                {
+                    editor.Controls.OfType<RichTextBox>().Single().Text = "New";
+                    editor.Controls.OfType<CalriVio.IDEControls.ucOKButton>().Single().PerformClick();
                     return;
-                user.Stop();
+                }
+                frmElementConfig dialog = Application.OpenForms.OfType<frmElementConfig>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible || edited)
+                    return;
+                edited = true;
                 try
                 {
-                    // The grid shows the element's own settings; a choice there is the element's.
+                    // The grid shows the element's own settings, with the editors of its kind.
                     PropertyGrid grid = dialog.Controls.OfType<PropertyGrid>().Single();
-                    shown = grid.SelectedObject == image && image.FindForm() == dialog;
+                    shown = grid.SelectedObject == text && text.FindForm() == dialog;
                     GridItem root = grid.SelectedGridItem;
                     while (root.Parent != null)
                         root = root.Parent;
-                    GridItem transition = Find(root, "Transition");
-                    transition.PropertyDescriptor.SetValue(grid.SelectedObject, ImageTransitionEnum.Wheel_4Axes);
+                    PropertyDescriptor property = Find(root, "Text").PropertyDescriptor;
+                    Editing editing = new Editing(text, property, null);
+                    ((UITypeEditor)property.GetEditor(typeof(UITypeEditor))).EditValue(editing, editing, text.ElementText);
                 }
                 catch (Exception e)
                 {
@@ -443,15 +460,21 @@ namespace Tests
                 }
                 dialog.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<CalriVio.IDEControls.ucOKButton>()).Single().PerformClick();
             };
-            user.Start();
-            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(image, new object[] { EventArgs.Empty });
+            foreach (System.Windows.Forms.Timer hand in new[] { user, other })
+            {
+                hand.Interval = 50;
+                hand.Tick += act;
+                hand.Start();
+            }
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(text, new object[] { EventArgs.Empty });
             user.Dispose();
+            other.Dispose();
 
             Assert.Null(error);
             Assert.True(shown, "the dialog did not hold the element");
-            Assert.Equal(ImageTransitionEnum.Wheel_4Axes, image.Transition);
-            Assert.Same(page, image.Parent);
-            Assert.Equal(new Point(200, 100), image.Location);
+            Assert.Equal("New", text.ElementText);
+            Assert.Same(page, text.Parent);
+            Assert.Equal(new Point(200, 100), text.Location);
         }
 
         [Fact]
