@@ -19,6 +19,7 @@ namespace CalriVio.Services
 		string GetNewElementName();
 		string GetNewElementName(string Proposed);
 		CalriVio.Model.CustomTreeNode  GetElementsVirtualDirs();
+		void SaveElementsVirtualDir();
 
 	}
 }

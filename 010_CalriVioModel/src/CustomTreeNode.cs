@@ -46,6 +46,12 @@ namespace CalriVio.Model
         {
             m_Guid = (Guid)info.GetValue("GUID", typeof(Guid));
             m_IsVurtualDirectory = (bool)info.GetValue("IsVurtualDirectory", typeof(bool));
+            // Mono's TreeNode writes its children as "NumberOfChildren" and "Child-<i>" but reads
+            // "ChildCount" and "children<i>", so they are read here under the names written.
+            foreach (SerializationEntry entry in info)
+                if (entry.Name == "NumberOfChildren")
+                    for (int i = 0; i < (int)entry.Value; i++)
+                        Nodes.Add((TreeNode)info.GetValue("Child-" + i, typeof(TreeNode)));
         }
         /// <summary>
         /// GUID of node

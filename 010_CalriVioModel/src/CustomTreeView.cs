@@ -117,6 +117,10 @@ namespace CalriVio.Model
                 return;
             CustomTreeNode dragNode =
                 (CustomTreeNode)drgevent.Data.GetData(typeof(CustomTreeNode));
+            // A node is not dropped onto itself or into its own subtree
+            for (TreeNode node = destinationNode; node != null; node = node.Parent)
+                if (node == dragNode)
+                    return;
 
             // Move the node (remove from current parent and add to new parent)
             dragNode.Parent.Nodes.Remove(dragNode);
@@ -126,6 +130,9 @@ namespace CalriVio.Model
             // represents an item), let it take the GUID of its new directory
             if (!dragNode.IsVurtualDirectory)
                 dragNode.GUID = destinationNode.GUID;
+
+            // The tree has changed: DragDrop's listeners are told
+            base.OnDragDrop(drgevent);
         }
 
         #endregion
@@ -323,10 +330,10 @@ namespace CalriVio.Model
                     if (DeleteNonVirtualNode != null)
                         DeleteNonVirtualNode(this,
                             new DeleteNonVirtualNodeEventArgs((CInfoElementDescriptor)Node.Tag));
-
-                    // Let's now go for decendants of this non-virtual node
-                    OnDeleteNonVirtualNode(Node);
                 }
+
+                // Let's now go for decendants of this node
+                OnDeleteNonVirtualNode(Node);
             }
         }
 

@@ -45,11 +45,11 @@ namespace CalriVio.Services {
         /// reused and its .isel overwritten, and the descriptor is listed even if saving throws.
         /// </summary>
         public CInfoElementDescriptor AddElement(IInfoBaseModel Model) {
-            string elementDir = m_ElementsDir + "\\" + Model.ModelName;
+            string elementDir = Path.Combine(m_ElementsDir, Model.ModelName);
             if (!System.IO.Directory.Exists(elementDir)) {
                 System.IO.Directory.CreateDirectory(elementDir);
             }
-            string elementFile = elementDir + "\\" + Model.ModelName + ".isel";
+            string elementFile = Path.Combine(elementDir, Model.ModelName + ".isel");
             CInfoElementDescriptor Return = new CInfoElementDescriptor();
             Return.DisplayName = Model.DisplayName;
             Return.ElementName = Model.ModelName;
@@ -85,13 +85,13 @@ namespace CalriVio.Services {
             if (!fInfo.Exists) {
                 return false;
             }
-            string elementDir = m_ElementsDir + "\\" + Name;
-            string elementFile = elementDir + "\\" + Name + ".isel";
+            string elementDir = Path.Combine(m_ElementsDir, Name);
+            string elementFile = Path.Combine(elementDir, Name + ".isel");
             IInfoBaseModel Model = GetElement(ElementDescriptor.FileName);
             if (Model == null) {
                 return false;
             }
-            fInfo.MoveTo(fInfo.DirectoryName + "\\" + Name + ".isel");            
+            fInfo.MoveTo(Path.Combine(fInfo.DirectoryName, Name + ".isel"));            
             // DirectoryName still points to the old folder after MoveTo, since only the file name
             // changed.
             System.IO.Directory.Move(fInfo.DirectoryName, elementDir);
