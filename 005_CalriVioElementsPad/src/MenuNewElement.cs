@@ -39,7 +39,7 @@ namespace CalriVio.ElementsPad
 
       IElementsIconsService elementsIconsService = (IElementsIconsService)Services.ixraNorServices.Services.GetService(typeof(IElementsIconsService)); 
       
-      foreach (CInfoElementBuilder builder in CInfoElementBuilder.Factory.GetAllBulders())
+      foreach (CInfoElementBuilder builder in ixraNorElementFactory.Factory.GetAllBulders())
       {
         CInfoElementDescriptor desc = builder.ElementDescription;
 

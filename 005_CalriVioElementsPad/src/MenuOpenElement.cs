@@ -34,7 +34,7 @@ namespace CalriVio.ElementsPad
       // The icon service may be absent, so entries are still built without icons.
       IElementsIconsService elementsIconsService = (IElementsIconsService)Services.ixraNorServices.Services.GetService(typeof(IElementsIconsService));
 
-      foreach (CInfoElementBuilder builder in CalriVio.Elements.Factory.CInfoElementBuilder.Factory.GetAllBulders())
+      foreach (CInfoElementBuilder builder in ixraNorElementFactory.Factory.GetAllBulders())
       {
         CInfoElementDescriptor desc = builder.ElementDescription;
         
