@@ -452,7 +452,10 @@ namespace Tests
                         root = root.Parent;
                     PropertyDescriptor property = Find(root, "Text").PropertyDescriptor;
                     Editing editing = new Editing(text, property, null);
-                    ((UITypeEditor)property.GetEditor(typeof(UITypeEditor))).EditValue(editing, editing, text.ElementText);
+                    object value = ((UITypeEditor)property.GetEditor(typeof(UITypeEditor))).EditValue(editing, editing, text.ElementText);
+                    // As the grid does: it sets what the editor returns when the property holds another value.
+                    if (!Equals(value, property.GetValue(text)))
+                        property.SetValue(text, value);
                 }
                 catch (Exception e)
                 {

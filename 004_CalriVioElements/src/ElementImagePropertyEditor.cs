@@ -153,9 +153,9 @@ namespace CalriVio.Elements
                     MessageBox.Show(ex.Message, cydeNex.Language.GetString("STR_CALRIVIO_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            // The new path is written straight onto the instance, so the value passed in is
-            // returned unchanged.
-            return value;
+            // The new path is written straight onto the instance; the value it now holds is
+            // returned, so the grid leaves it there.
+            return context.Instance != null ? context.PropertyDescriptor.GetValue(context.Instance) : value;
         }
 
         /// <summary>

@@ -39,14 +39,14 @@ namespace CalriVio.Elements
                 if (frmSelect.ShowDialog() == DialogResult.OK)
                 {
                     // The chosen paths are written straight to the element, and the value returned
-                    // is the unchanged original.
+                    // is the one it now holds, so the grid leaves it there.
                     lElement.ImagePaths = frmSelect.GetImagePaths();
                 }
                 frmSelect.Dispose();
                 frmSelect = null;
             }
 
-			return value;
+			return context.Instance != null ? context.PropertyDescriptor.GetValue(context.Instance) : value;
         }
     }
 

@@ -105,9 +105,9 @@ namespace CalriVio.Elements
                 ofd.Dispose();
                 ofd = null;
             }
-            // The original value is returned, because the new path has already been set directly
-            // on the instance.
-            return (value);
+            // The new path has already been set directly on the instance; the value it now holds
+            // is returned, so the grid leaves it there.
+            return (context.Instance != null ? context.PropertyDescriptor.GetValue(context.Instance) : value);
         }
 
         #region Private Methods

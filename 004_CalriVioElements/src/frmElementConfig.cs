@@ -36,6 +36,12 @@ namespace CalriVio.Elements
                 Math.Min(screen.Height - 40, Math.Max(400, Element.Height + 20) + m_Buttons.Height));
         }
 
+        /// <summary>The element is drawn again after each change made in the grid.</summary>
+        private void Changed(object sender, PropertyValueChangedEventArgs e)
+        {
+            m_Element.Invalidate(true);
+        }
+
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             m_Properties.SelectedObject = null;
@@ -60,6 +66,7 @@ namespace CalriVio.Elements
             m_Properties.Width = 320;
             m_Properties.ToolbarVisible = false;
             m_Properties.PropertySort = PropertySort.Categorized;
+            m_Properties.PropertyValueChanged += new PropertyValueChangedEventHandler(Changed);
 
             m_Buttons.Dock = DockStyle.Bottom;
             m_Buttons.Height = 36;

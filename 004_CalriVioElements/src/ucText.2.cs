@@ -170,8 +170,10 @@ namespace CalriVio.Elements
         }
 
         /// <summary>
-        /// Returns the original value because the new text is written through the property
-        /// descriptor and saved directly. Returns null when no editor service is available.
+        /// The new text is written through the property descriptor and saved directly, and the
+        /// value the property now holds is returned: the grid sets what it gets back when that
+        /// differs (Mono's grid compares it with the property, not with the value passed in).
+        /// Returns null when no editor service is available.
         /// </summary>
         public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, System.IServiceProvider provider, object value)
         {
@@ -217,7 +219,7 @@ namespace CalriVio.Elements
                 }
             }
 
-            return value;            
+            return context.Instance != null ? context.PropertyDescriptor.GetValue(context.Instance) : value;
         }
         #endregion
     }
