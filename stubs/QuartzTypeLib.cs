@@ -49,7 +49,6 @@ namespace QuartzTypeLib
     {
         private const int EC_COMPLETE = 0x01;
 
-        private string m_FileName;
         private double m_Duration;
         private double m_Position;
         private double m_StopTime;
@@ -59,14 +58,10 @@ namespace QuartzTypeLib
         private int m_NotifyWindow;
         private int m_NotifyMessage;
 
-        public string FileName { get { return m_FileName; } }
-        public bool Running { get { return m_Clock.IsRunning; } }
-
         public void RenderFile(string strFilename)
         {
             if (!File.Exists(strFilename))
                 throw new FileNotFoundException("", strFilename);
-            m_FileName = strFilename;
             m_Duration = ReadAviDuration(strFilename);
             m_StopTime = m_Duration;
             m_Position = 0;

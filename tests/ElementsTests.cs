@@ -318,16 +318,24 @@ namespace Tests
             video = (ucVideo)Play(video);
 
             Player player = (Player)Field(video, "m_Player");
-            FilgraphManagerClass graph = (FilgraphManagerClass)Field(player, "m_FG");
-            Assert.Equal(Path.Combine(video.ModelDirectory, "Data", "clip.avi"), graph.FileName);
+            IMediaPosition position = (IMediaPosition)Field(player, "m_FG");
+            Assert.True(player.IsLoaded);
             Assert.Equal(2.0, player.Duration, 3);
             Assert.True(player.Mute);
-            Assert.True(graph.Running);
-            Assert.Equal(0.9, graph.StopTime, 3);
-            // Past the trimmed end it starts again from the trimmed start.
-            Pump(1000);
-            Assert.True(graph.Running);
-            Assert.InRange(graph.CurrentPosition, 0.5, 0.9);
+            Assert.Equal(0.9, position.StopTime, 3);
+            // It plays within the trim; past the trimmed end it starts again from the trimmed start.
+            double first = position.CurrentPosition, last = first;
+            bool again = false;
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 1000)
+            {
+                Pump(20);
+                double now = position.CurrentPosition;
+                Assert.InRange(now, 0.5, 0.9);
+                again |= now < last;
+                last = now;
+            }
+            Assert.True(again, "the video did not loop");
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace CalriVio.ImageEffects
     public class EfectosTrans : IDisposable
     {
         /// <summary>Frames of one transition.</summary>
-        public const int Steps = 50;
+        private const int Steps = 50;
 
         private enum Effect
         {
@@ -80,11 +80,6 @@ namespace CalriVio.ImageEffects
         {
             get { return m_Image; }
             set { m_Image = value; }
-        }
-
-        public bool Running
-        {
-            get { return m_Timer.Enabled; }
         }
 
         /// <summary>Starts the transition from its first frame.</summary>
