@@ -132,12 +132,12 @@ namespace Tests
             return true;
         }
 
-        /// <summary>A folder holding Data\name, a picture of one colour, as a library element has.</summary>
-        private static string Library(params KeyValuePair[] pictures)
+        /// <summary>A folder holding Data\name for each picture of one colour, as a library element has.</summary>
+        private static string Library(params Picture[] pictures)
         {
             string dir = Dirs.New();
             Directory.CreateDirectory(Path.Combine(dir, "Data"));
-            foreach (KeyValuePair picture in pictures)
+            foreach (Picture picture in pictures)
             {
                 using (Bitmap bitmap = new Bitmap(64, 48))
                 {
@@ -149,11 +149,11 @@ namespace Tests
             return dir;
         }
 
-        public struct KeyValuePair
+        public struct Picture
         {
             public string Name;
             public Color Colour;
-            public KeyValuePair(string name, Color colour) { Name = name; Colour = colour; }
+            public Picture(string name, Color colour) { Name = name; Colour = colour; }
         }
 
         /// <summary>
@@ -174,15 +174,16 @@ namespace Tests
 
             IInfoPage loaded = (IInfoPage)CInfoBaseModel.Load(file);
             Assert.NotNull(loaded);
+            page.Dispose();
             ucPage player = m_Player = new ucPage();
             player.SetPage(loaded);
             player.Init();
-            loaded.Close();
-            ((Control)loaded).Dispose();
-            page.Dispose();
             m_Form.Controls.Add(player);
             m_Form.Show();
             player.Start();
+            loaded.Stop();
+            loaded.Close();
+            ((Control)loaded).Dispose();
             Pump(100);
             return Assert.Single(player.Elements);
         }
@@ -240,7 +241,7 @@ namespace Tests
         public void ImageFromTheDataFolderComesInWithItsTransition()
         {
             ucImage image = (ucImage)Make("ucImage");
-            image.ModelDirectory = Library(new KeyValuePair("red.png", Color.Red));
+            image.ModelDirectory = Library(new Picture("red.png", Color.Red));
             image.ImagePath = "red.png";
             image.Transition = ImageTransitionEnum.Circle_Outside;
             image.TransitionDuration = 20;
@@ -261,7 +262,7 @@ namespace Tests
         public void SlideShowShowsItsImagesInTurnAndLoops()
         {
             ucSlideShow show = (ucSlideShow)Make("ucSlideShow");
-            show.ModelDirectory = Library(new KeyValuePair("red.png", Color.Red), new KeyValuePair("blue.png", Color.Blue));
+            show.ModelDirectory = Library(new Picture("red.png", Color.Red), new Picture("blue.png", Color.Blue));
             show.ImagePaths = new[] { "red.png", "blue.png" };
             show.RandomTransition = true;
             show.TransitionDuration = 5;
