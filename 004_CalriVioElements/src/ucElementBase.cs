@@ -586,8 +586,6 @@ namespace CalriVio.Elements
 		
 		public void DeleteElement()
 		{
-			OnControlSelected -= new EventHandler(ucElementBase_OnControlSelected);
-			OnControlDelete -= new EventHandler(ucElementBase_OnControlDelete);
 			if (ElementDeleted != null)
 			{
 				ElementDeleted(this,new EventArgs());

@@ -621,8 +621,6 @@ namespace CalriVio.Page
                 m_Elements.Remove(Element);
             }
 
-            Element.DeleteResourceFiles();
-
             Element.ElementSelected   -= new ElementActionHandler(Element_ElementSelected);
             Element.ElementDeleted    -= new ElementActionHandler(Element_ElementDeleted);
             Element.ElementIsDirty    -= new ElementDirtyHandler(Element_ElementIsDirty);
@@ -640,11 +638,6 @@ namespace CalriVio.Page
                 m_UndoRedo.RemoveObject(Element);
                 ElementRemoveUndoRedo Item = new ElementRemoveUndoRedo(Element);
                 m_UndoRedo.AddToUndo(Item);
-            }
-            else
-            {
-                if (Element.LayoutControl != null)
-                    Element.LayoutControl.Dispose();
             }
 
             Element = null;
@@ -686,7 +679,16 @@ namespace CalriVio.Page
         {
             while (m_Elements.Count > 0)
             {
-                RemoveElement(m_Elements[0]);
+                // RemoveElement keeps the control and its files, since an undo or redo step may
+                // bring the element back; cleared without undo, the element goes for good.
+                IInfoElement Element = m_Elements[0];
+                RemoveElement(Element);
+                if (!m_UndoRedo.RequireUndo)
+                {
+                    Element.DeleteResourceFiles();
+                    if (Element.LayoutControl != null)
+                        Element.LayoutControl.Dispose();
+                }
             }
         }
 
@@ -721,7 +723,7 @@ namespace CalriVio.Page
                     }
 
                     Element.ModelName = ConfirmElementname(Element.ModelName);
-                    Element.CopyResourceFiles(ModelDirectory);
+                    CopyElement(Element);
 
                     AddElement(Element);
                 }
@@ -1192,10 +1194,10 @@ namespace CalriVio.Page
                     {
                         int Index = GetElementIndex(sender as IInfoElement);
 
-                        if ((Index != -1) && (Index > 0))
+                        if ((Index != -1) && ((Index + 1) < m_Elements.Count))
                         {
                             m_Elements.Remove(sender as IInfoElement);
-                            m_Elements.Insert(sender as IInfoElement , m_Elements.Count - 1);
+                            m_Elements.Insert(sender as IInfoElement , m_Elements.Count);
                               (sender as Control).SendToBack();
                         }
                     } break;
