@@ -3,6 +3,7 @@
 namespace CalriVio.Page
 {
     using PortalBuilder.Base;
+    using PortalBuilder.IDE;
 
     /// <summary>
     /// Addin
@@ -21,6 +22,14 @@ namespace CalriVio.Page
             base.BildItems();
             IMenuService menuSvc = CalriVio.Services.ixraNorServices.Services.GetService(typeof(IMenuService)) as IMenuService;
             menuSvc.AddMenuCommand(this.GetType().Assembly);
+
+            // The page designer: its builder, the toolbar's "Open" command and one new page to
+            // start with.
+            oXModelDesignerFactory.Factory.AddBuilder(new PageDesignerBuilder());
+            oXCommndFactory.Factory.AddCommand("Open", typeof(PageOpenCommand));
+            IPageDesigner Designer = (IPageDesigner)oXModelDesignerFactory.Factory.Create(typeof(ucPage).Name);
+            Designer.NewPage();
+            oXWorkSpace.WorkSpace.ShowWindowContent(Designer);
         }
     }
 }
