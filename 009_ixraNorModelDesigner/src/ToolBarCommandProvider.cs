@@ -20,6 +20,11 @@ namespace ixraNor.ModelDesigner
 		/// another window becomes active.
 		/// </summary>
 		IUndoRedoManager m_UndoRedoManager;
+		/// <summary>
+		/// Active designer whose selection drives Cut, Copy and Paste; held, as the undo history
+		/// is, so its event can be unsubscribed.
+		/// </summary>
+		IPropertyGridObject m_Selection;
 
 		public ToolBarCommandProvider()
 		{
@@ -78,6 +83,12 @@ namespace ixraNor.ModelDesigner
 			}
 
 			m_UndoRedoManager = null;
+			if (m_Selection != null)
+			{
+				m_Selection.SelectedGridObjectChanged -= Designer_SelectionChanged;
+			}
+
+			m_Selection = null;
 			if (WorkSpace.ActivWindow != null)
 			{
 				IModelDesigner tmp = WorkSpace.ActivWindow.WindowContent as IModelDesigner;
@@ -98,6 +109,12 @@ namespace ixraNor.ModelDesigner
 					m_Commands[7].IsEnabled = m_UndoRedoManager.Manager.AllowUndo;
 					m_Commands[8].IsEnabled = m_UndoRedoManager.Manager.AllowRedo;
 					m_UndoRedoManager.Manager.UndoRedoChange += Manager_UndoRedoChange;
+				}
+
+				if (tmp is IPropertyGridObject)
+				{
+					m_Selection = tmp as IPropertyGridObject;
+					m_Selection.SelectedGridObjectChanged += Designer_SelectionChanged;
 				}
 			}
 			else
@@ -135,6 +152,17 @@ namespace ixraNor.ModelDesigner
 		{
 			m_Commands[7].IsEnabled = m_UndoRedoManager.Manager.AllowUndo;
 			m_Commands[8].IsEnabled = m_UndoRedoManager.Manager.AllowRedo;
+		}
+
+		/// <summary>
+		/// Raised by the active designer when its selection changes.
+		/// </summary>
+		void Designer_SelectionChanged(object sender, EventArgs e)
+		{
+			IModelDesigner tmp = sender as IModelDesigner;
+			m_Commands[4].IsEnabled = tmp.AllowCut;
+			m_Commands[5].IsEnabled = tmp.AllowCopy;
+			m_Commands[6].IsEnabled = tmp.AllowPaste;
 		}
 
 		#region IToolBarCommandProvider Members
