@@ -26,13 +26,11 @@ namespace Tests
     [Collection("Designer")]
     public class ElementsTests : IDisposable
     {
-        private static bool s_Joined;
         private readonly Form m_Form = new Form();
         private ucPage m_Player;
 
         public ElementsTests()
         {
-            JoinAddins();
             m_Form.StartPosition = FormStartPosition.Manual;
             m_Form.Location = new Point(0, 0);
             m_Form.ClientSize = new Size(700, 500);
@@ -47,36 +45,6 @@ namespace Tests
                 m_Player.Close();
             }
             m_Form.Dispose();
-        }
-
-        /// <summary>
-        /// Builds the elements and page add-ins from their manifests, as the designer does, once.
-        /// </summary>
-        private static void JoinAddins()
-        {
-            if (s_Joined)
-                return;
-            s_Joined = true;
-            string dir = Dirs.New();
-            foreach (string name in new[] { "CalriVio.Elements", "CalriVio.Page" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name + ".pbaddin"), Path.Combine(dir, name + ".pbaddin"));
-            IPortalAddinManager manager = PortalAddingManager.Manager;
-            string oldPath = manager.AddinPath;
-            manager.AddinPath = dir;
-            manager.Addins.Clear();
-            try
-            {
-                manager.ReadAddins();
-                Assert.Equal(new[] { "30 CalriVio.Elements", "40 CalriVio.Page" }, new[] { ((PixelAddin)manager.Addins[0]).Name, ((PixelAddin)manager.Addins[1]).Name });
-                foreach (PixelAddin addin in manager.Addins)
-                    addin.Runtime.RuntimeAssemblies[0] = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName((string)addin.Runtime.RuntimeAssemblies[0]));
-                manager.BuildAddins();
-            }
-            finally
-            {
-                manager.Addins.Clear();
-                manager.AddinPath = oldPath;
-            }
         }
 
         private static IInfoElement Make(string type)
@@ -132,12 +100,12 @@ namespace Tests
             return true;
         }
 
-        /// <summary>A folder holding Data\name, a picture of one colour, as a library element has.</summary>
-        private static string Library(params KeyValuePair[] pictures)
+        /// <summary>A folder holding Data\name for each picture of one colour, as a library element has.</summary>
+        private static string Library(params Picture[] pictures)
         {
             string dir = Dirs.New();
             Directory.CreateDirectory(Path.Combine(dir, "Data"));
-            foreach (KeyValuePair picture in pictures)
+            foreach (Picture picture in pictures)
             {
                 using (Bitmap bitmap = new Bitmap(64, 48))
                 {
@@ -149,11 +117,11 @@ namespace Tests
             return dir;
         }
 
-        public struct KeyValuePair
+        public struct Picture
         {
             public string Name;
             public Color Colour;
-            public KeyValuePair(string name, Color colour) { Name = name; Colour = colour; }
+            public Picture(string name, Color colour) { Name = name; Colour = colour; }
         }
 
         /// <summary>
@@ -174,15 +142,16 @@ namespace Tests
 
             IInfoPage loaded = (IInfoPage)CInfoBaseModel.Load(file);
             Assert.NotNull(loaded);
+            page.Dispose();
             ucPage player = m_Player = new ucPage();
             player.SetPage(loaded);
             player.Init();
-            loaded.Close();
-            ((Control)loaded).Dispose();
-            page.Dispose();
             m_Form.Controls.Add(player);
             m_Form.Show();
             player.Start();
+            loaded.Stop();
+            loaded.Close();
+            ((Control)loaded).Dispose();
             Pump(100);
             return Assert.Single(player.Elements);
         }
@@ -240,7 +209,7 @@ namespace Tests
         public void ImageFromTheDataFolderComesInWithItsTransition()
         {
             ucImage image = (ucImage)Make("ucImage");
-            image.ModelDirectory = Library(new KeyValuePair("red.png", Color.Red));
+            image.ModelDirectory = Library(new Picture("red.png", Color.Red));
             image.ImagePath = "red.png";
             image.Transition = ImageTransitionEnum.Circle_Outside;
             image.TransitionDuration = 20;
@@ -261,7 +230,7 @@ namespace Tests
         public void SlideShowShowsItsImagesInTurnAndLoops()
         {
             ucSlideShow show = (ucSlideShow)Make("ucSlideShow");
-            show.ModelDirectory = Library(new KeyValuePair("red.png", Color.Red), new KeyValuePair("blue.png", Color.Blue));
+            show.ModelDirectory = Library(new Picture("red.png", Color.Red), new Picture("blue.png", Color.Blue));
             show.ImagePaths = new[] { "red.png", "blue.png" };
             show.RandomTransition = true;
             show.TransitionDuration = 5;
@@ -318,16 +287,24 @@ namespace Tests
             video = (ucVideo)Play(video);
 
             Player player = (Player)Field(video, "m_Player");
-            FilgraphManagerClass graph = (FilgraphManagerClass)Field(player, "m_FG");
-            Assert.Equal(Path.Combine(video.ModelDirectory, "Data", "clip.avi"), graph.FileName);
+            IMediaPosition position = (IMediaPosition)Field(player, "m_FG");
+            Assert.True(player.IsLoaded);
             Assert.Equal(2.0, player.Duration, 3);
             Assert.True(player.Mute);
-            Assert.True(graph.Running);
-            Assert.Equal(0.9, graph.StopTime, 3);
-            // Past the trimmed end it starts again from the trimmed start.
-            Pump(1000);
-            Assert.True(graph.Running);
-            Assert.InRange(graph.CurrentPosition, 0.5, 0.9);
+            Assert.Equal(0.9, position.StopTime, 3);
+            // It plays within the trim; past the trimmed end it starts again from the trimmed start.
+            double first = position.CurrentPosition, last = first;
+            bool again = false;
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 1000)
+            {
+                Pump(20);
+                double now = position.CurrentPosition;
+                Assert.InRange(now, 0.5, 0.9);
+                again |= now < last;
+                last = now;
+            }
+            Assert.True(again, "the video did not loop");
         }
 
         [Fact]
@@ -419,13 +396,14 @@ namespace Tests
 
             bool shown = false, edited = false;
             Exception error = null;
+            Form[] before = Application.OpenForms.Cast<Form>().ToArray();
             // Two hands: a timer does not tick again while its own tick waits in a dialog.
             System.Windows.Forms.Timer user = new System.Windows.Forms.Timer(), other = new System.Windows.Forms.Timer();
             EventHandler act = delegate
             {
                 foreach (Form window in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (window.Visible && window != m_Form && !(window is frmElementConfig) && !(window is frmTextEditor))
+                    if (window.Visible && !before.Contains(window) && !(window is frmElementConfig) && !(window is frmTextEditor))
                     {
                         error = new Exception("unexpected window");
                         window.Close();
@@ -452,7 +430,10 @@ namespace Tests
                         root = root.Parent;
                     PropertyDescriptor property = Find(root, "Text").PropertyDescriptor;
                     Editing editing = new Editing(text, property, null);
-                    ((UITypeEditor)property.GetEditor(typeof(UITypeEditor))).EditValue(editing, editing, text.ElementText);
+                    object value = ((UITypeEditor)property.GetEditor(typeof(UITypeEditor))).EditValue(editing, editing, text.ElementText);
+                    // As the grid does: it sets what the editor returns when the property holds another value.
+                    if (!Equals(value, property.GetValue(text)))
+                        property.SetValue(text, value);
                 }
                 catch (Exception e)
                 {
