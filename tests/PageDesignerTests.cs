@@ -276,7 +276,7 @@ namespace Tests
 
             designer.SelectedElement = image;
             designer.Copy();
-            other.Paste();
+            Click(ContextMenu("CalriVio\\Page\\ContextMenu\\", Page(other), Text("STR_PASTE")));
             IInfoImage pasted = (IInfoImage)Page(other).Elements.Single();
             Assert.True(File.Exists(Path.Combine(Page(other).ModelDirectory, "Data", pasted.ImagePath)));
             other.IsDirty = false;

@@ -460,8 +460,12 @@ namespace CalriVio.Page
 
         public void Save(string FileName)
         {
-            //Save the modelfilename
+            //Save the modelfilename; a page saved into another folder takes its elements' files
+            //into that folder's Data
+            string OldDirectory = ModelDirectory;
             ModelFileName = FileName;
+            if (ModelDirectory != OldDirectory)
+                CopyAllElementsResources();
 
             IFormatter serializer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             Stream stream = new FileStream(FileName, FileMode.Create, FileAccess.Write, FileShare.None);

@@ -336,18 +336,8 @@ namespace CalriVio.Page
 
         #region Helpers
 
-        /// <summary>
-        /// Saves into FileName; a page saved into another folder takes its elements' files into
-        /// that folder's Data.
-        /// </summary>
         private void SavePage(string FileName)
         {
-            string OldDirectory = m_Page.ModelDirectory;
-            m_Page.ModelFileName = FileName;
-            if (m_Page.ModelDirectory != OldDirectory)
-            {
-                m_Page.CopyAllElementsResources();
-            }
             m_Page.Save(FileName);
             IsDirty = false;
             UpdateTitle();
