@@ -114,10 +114,19 @@ namespace Tests
             File.WriteAllText(Path.Combine(dir, "Test.xml"), "<strings><string ID=\"STR_HELLO\">Hello</string></strings>");
             ILanguageManager languages = (ILanguageManager)ixraNorServices.Services.GetService(typeof(ILanguageManager));
             ILanguageService language = (ILanguageService)ixraNorServices.Services.GetService(typeof(ILanguageService));
+            string designerLanguage = language.Language.Name;
             languages.LoadLanguages(dir);
-            Assert.Equal("Test", language.Language.Name);
-            Assert.Equal("Hello", language.GetString("STR_HELLO"));
-            Assert.Equal("STR_NONE", language.GetString("STR_NONE"));
+            try
+            {
+                Assert.Equal("Test", language.Language.Name);
+                Assert.Equal("Hello", language.GetString("STR_HELLO"));
+                Assert.Equal("STR_NONE", language.GetString("STR_NONE"));
+            }
+            finally
+            {
+                languages.LoadLanguages(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "PortalBuilder"));
+                language.Load(designerLanguage);
+            }
         }
 
         [Fact]

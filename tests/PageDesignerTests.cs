@@ -25,18 +25,6 @@ namespace Tests
         public PageDesignerTests(DesignerFixture designer)
         {
             m_Designer = designer;
-            // Another test of the collection may leave languages of its own loaded.
-            if (cydeNex.Language.GetString("STR_EDIT") != Text("STR_EDIT"))
-            {
-                ILanguageManager languages = (ILanguageManager)ixraNorServices.Services.GetService(typeof(ILanguageManager));
-                languages.LoadLanguages(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "PortalBuilder"));
-                foreach (ILanguage language in languages.Languages)
-                {
-                    cydeNex.Language.Load(language.Name);
-                    if (cydeNex.Language.GetString("STR_EDIT") == Text("STR_EDIT"))
-                        break;
-                }
-            }
         }
 
         /// <summary>The page of a test is closed without being saved.</summary>
