@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using CalriVio.Elements;
 using CalriVio.Model;
+using CalriVio.Page;
 using CalriVio.Services;
 using PortalBuilder.IDE;
 using Xunit;
@@ -244,12 +245,17 @@ namespace Tests
             Assert.False(File.Exists(file));
         }
 
-        /// <summary>Drops the node onto the target as the mouse does.</summary>
+        /// <summary>Drops the node at the point of the target control, as the mouse does.</summary>
+        private static void Drop(TreeNode node, Control target, Point at)
+        {
+            at = target.PointToScreen(at);
+            MethodInfo drop = typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic);
+            drop.Invoke(target, new object[] { new DragEventArgs(new DataObject(node), 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+        }
+
         private void Drop(TreeNode node, TreeNode target)
         {
-            Point at = m_Tree.PointToScreen(new Point(target.Bounds.X + 2, target.Bounds.Y + 2));
-            MethodInfo drop = typeof(Control).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic);
-            drop.Invoke(m_Tree, new object[] { new DragEventArgs(new DataObject(node), 0, at.X, at.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+            Drop(node, m_Tree, new Point(target.Bounds.X + 2, target.Bounds.Y + 2));
         }
 
         [Fact]
@@ -263,6 +269,30 @@ namespace Tests
 
             Drop(folder, folder);
             Assert.Same(m_Root, folder.Parent);
+        }
+
+        [Fact]
+        public void AnElementIsInsertedIntoTheOpenPageByInsertAndByDraggingItOntoThePage()
+        {
+            IPageDesigner designer = (IPageDesigner)oXModelDesignerFactory.Factory.Create("ucPage");
+            designer.NewPage();
+            m_Designer.Workspace.ShowWindowContent(designer);
+            try
+            {
+                ucPage page = (ucPage)designer.Model;
+                CustomTreeNode text = New("STR_ELEMENT_TEXT");
+                Click(text, Text("STR_ELEMENT_INSERT"));
+                Drop(text, page, new Point(150, 90));
+
+                Assert.Equal(new[] { new Point(10, 10), new Point(150, 90) }, page.Elements.Select(element => element.ModelPosition).OrderBy(point => point.X));
+                Assert.All(page.Elements, element => Assert.Equal(text.Text, element.ModelName));
+                Assert.All(page.Elements, element => Assert.Same(page, element.LayoutControl.Parent));
+            }
+            finally
+            {
+                designer.IsDirty = false;
+                designer.WorkspaceWindow.CloseWindow(false);
+            }
         }
     }
 }
