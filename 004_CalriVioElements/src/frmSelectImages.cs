@@ -52,9 +52,7 @@ namespace CalriVio.Elements
             Directory.CreateDirectory(m_DataDir);
             foreach (string file in Files)
             {
-                string dest = Path.Combine(m_DataDir, Path.GetFileName(file));
-                for (int i = 1; File.Exists(dest); i++)
-                    dest = Path.Combine(m_DataDir, string.Format("{0} {1}{2}", Path.GetFileNameWithoutExtension(file), i, Path.GetExtension(file)));
+                string dest = ucElementBase.GetIfFileNameExists(Path.Combine(m_DataDir, Path.GetFileName(file)));
                 File.Copy(file, dest);
                 m_Added.Add(Path.GetFileName(dest));
                 m_List.Items.Add(Path.GetFileName(dest));

@@ -991,7 +991,7 @@ namespace CalriVio.Elements
 			}
 		}
 
-		protected string GetIfFileNameExists(string FileName)
+		protected internal static string GetIfFileNameExists(string FileName)
 		{
 			if (!File.Exists(FileName))
 				return FileName;

@@ -91,7 +91,7 @@ namespace CalriVio.Page
             {
                 using (SaveFileDialog dlg = new SaveFileDialog())
                 {
-                    dlg.Filter = "Page (*.ispg)|*.ispg";
+                    dlg.Filter = ucPageDesigner.PAGE_FILTER;
                     dlg.FileName = m_Page.ModelName;
                     if (dlg.ShowDialog(this) != DialogResult.OK)
                         return;

@@ -20,7 +20,7 @@ namespace CalriVio.Page
     /// </summary>
     public class ucPageDesigner : UserControl, IPageDesigner, IPropertyGridObject, IUndoRedoManager
     {
-        private const string PAGE_FILTER = "Page (*.ispg)|*.ispg";
+        internal const string PAGE_FILTER = "Page (*.ispg)|*.ispg";
 
         private ucPage m_Page = null;
         private IWorkspaceWindow m_WorkspaceWindow = null;
