@@ -110,7 +110,7 @@ namespace WeifenLuo.WinFormsUI
                 if (area.Splitter != null)
                 {
                     area.Panel.Visible = area.Tabs.TabPages.Count > 0;
-                    area.Splitter.Visible = area.Panel.Visible;
+                    area.Splitter.Visible = area.Tabs.TabPages.Count > 0;
                 }
             }
         }
@@ -181,6 +181,17 @@ namespace WeifenLuo.WinFormsUI
                 content.Page.Dispose();
                 content.Page = null;
             }
+        }
+
+        /// <summary>
+        /// The panel owns its contents, hidden ones too: they are disposed with it.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                foreach (DockContent content in m_Contents.ToArray())
+                    content.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>
