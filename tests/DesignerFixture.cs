@@ -24,6 +24,10 @@ namespace Tests
         public DesignerFixture()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
+            // Mono's file dialogs open in the folder they showed last, kept in ~/.mono/mwf_config;
+            // one deleted since stops them with a message box, so they start in the tests' folder.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
+                .Invoke(null, new object[] { "FileDialog", "LastFolder", dir });
             // The test host is not PortalBuilder.exe, so the designer's language folder is named.
             ILanguageManager languages = (ILanguageManager)ixraNorServices.Services.GetService(typeof(ILanguageManager));
             languages.LoadLanguages(Path.Combine(dir, "Language", "PortalBuilder"));

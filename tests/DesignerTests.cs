@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -64,14 +65,16 @@ namespace Tests
             StartAndClose(dir);
             Assert.True(File.Exists(Path.Combine(dir, "Memento.xml")));
 
-            // The user moved the pad to the left before closing.
             XmlDocument document = new XmlDocument();
             document.Load(layout);
+            // The user moved the pad to the left and widened the pads on the right before closing.
             ((XmlElement)document.SelectSingleNode("//*[@PersistString='PropertyGridPad']")).SetAttribute("DockState", "DockLeft");
+            ((XmlElement)document.SelectSingleNode("//Area[@DockState='DockRight']")).SetAttribute("Width", "321");
             document.Save(layout);
             StartAndClose(dir);
             document.Load(layout);
             Assert.Equal("DockLeft", ((XmlElement)document.SelectSingleNode("//*[@PersistString='PropertyGridPad']")).GetAttribute("DockState"));
+            Assert.Equal("321", ((XmlElement)document.SelectSingleNode("//Area[@DockState='DockRight']")).GetAttribute("Width"));
         }
 
         private static void StartAndClose(string dir)
@@ -92,6 +95,39 @@ namespace Tests
                 Assert.True(designer.WaitForExit(60000));
                 Assert.Equal(0, designer.ExitCode);
             }
+        }
+
+        /// <summary>
+        /// A layout in a window of its own, its pad shown before the window as at start: the
+        /// splitter beside the pads is there and resizes them, and a pad hidden when the window
+        /// closes is disposed with it.
+        /// </summary>
+        [Fact]
+        public void SplitterBesideThePadsResizesThemAndAHiddenPadIsDisposedWithTheWindow()
+        {
+            IPadContent pad = new obleRix.PropertyGridPad.ucPropertyGridPad();
+            Form padForm;
+            using (Form window = new Form { Size = new Size(1000, 700) })
+            {
+                obleRix.Workspace.WorkspaceLayout layout = new obleRix.Workspace.WorkspaceLayout();
+                window.Controls.Add(layout);
+                layout.ShowPad(pad);
+                window.Show();
+                padForm = (Form)pad.Control.Parent;
+                // The pad's form, its tab, the area's tabs and the area.
+                Control area = padForm.Parent.Parent.Parent;
+                Splitter splitter = area.Parent.Controls.OfType<Splitter>().Single(s => s.Dock == area.Dock);
+                Assert.True(splitter.Visible);
+                int width = area.Width;
+                PageDesignerTests.Mouse(splitter, "Down", MouseButtons.Left, 1, 50);
+                PageDesignerTests.Mouse(splitter, "Move", MouseButtons.Left, -39, 50);
+                PageDesignerTests.Mouse(splitter, "Up", MouseButtons.Left, -39, 50);
+                Assert.Equal(width + 40, area.Width);
+
+                layout.HidePad(pad);
+                window.Close();
+            }
+            Assert.True(padForm.IsDisposed);
         }
 
         [Fact]

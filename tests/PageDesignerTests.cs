@@ -131,7 +131,7 @@ namespace Tests
             item.PerformClick();
         }
 
-        private static void Mouse(Control control, string what, MouseButtons button, int x, int y)
+        internal static void Mouse(Control control, string what, MouseButtons button, int x, int y)
         {
             typeof(Control).GetMethod("OnMouse" + what, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(control, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
@@ -179,6 +179,21 @@ namespace Tests
             Assert.Same(Page(m_Page), Page(m_Page).Elements.First().LayoutControl.Parent);
             Assert.Equal(Path.GetDirectoryName(file), Page(m_Page).Elements.First().ModelDirectory);
             Assert.False(m_Page.IsDirty);
+        }
+
+        [Fact]
+        public void OpeningAFileThatIsNoPageShowsTheErrorAndOpensNoTab()
+        {
+            IPageDesigner designer = NewPage();
+            string file = Path.Combine(Dirs.New(), "bad.ispg");
+            File.WriteAllText(file, "not a page");
+            int windows = m_Designer.Workspace.WindowContents.Count;
+            using (Answer("Open", "Open", file))
+            using (Answer(Text("STR_CALRIVIO_ERROR"), "OK"))
+                Click(Button("STR_OPEN"));
+            Assert.Equal(windows, m_Designer.Workspace.WindowContents.Count);
+            Assert.Same(designer, m_Designer.Workspace.ActivWindow.WindowContent);
+            Assert.False(Page(designer).IsDisposed);
         }
 
         [Fact]
@@ -338,6 +353,7 @@ namespace Tests
                 Click(preview);
                 frmFullScreen full = Application.OpenForms.OfType<frmFullScreen>().Single();
                 Assert.Same(full, page.Parent);
+                Assert.Equal(Screen.FromControl(full).Bounds, full.Bounds);
                 Assert.True(page.Play);
                 Assert.Equal(100, page.Zoom);
 

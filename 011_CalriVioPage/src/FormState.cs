@@ -28,6 +28,8 @@ namespace CalriVio.Page
             form.WindowState = FormWindowState.Normal;
             form.FormBorderStyle = FormBorderStyle.None;
             form.TopMost = true;
+            // A form not shown yet would otherwise be placed by the window manager's default.
+            form.StartPosition = FormStartPosition.Manual;
             form.Bounds = Screen.FromControl(form).Bounds;
         }
 

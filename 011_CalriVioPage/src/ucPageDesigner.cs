@@ -72,6 +72,8 @@ namespace CalriVio.Page
         {
             IInfoPage Loaded = (IInfoPage)CInfoBaseModel.Load(FileName);
             Model = Loaded;
+            if (Loaded == null)
+                return;
             Loaded.Close();
             (Loaded as Control).Dispose();
         }
@@ -121,7 +123,8 @@ namespace CalriVio.Page
         #region IModelDesigner Members
 
         /// <summary>
-        /// The page edited. A page set here is copied into a new ucPage, as the player does.
+        /// The page edited. A page set here is copied into a new ucPage, as the player does; for
+        /// none (a file that held no page) the new page shows its error and is dropped.
         /// </summary>
         public IInfoBaseModel Model
         {
@@ -130,6 +133,11 @@ namespace CalriVio.Page
             {
                 ucPage Page = new ucPage();
                 Page.SetPage((IInfoPage)value);
+                if (value == null)
+                {
+                    Page.Dispose();
+                    return;
+                }
                 Page.Init();
                 SetPageControl(Page);
             }
