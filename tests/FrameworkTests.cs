@@ -32,9 +32,25 @@ namespace Tests
     public class ProbeSaveMenu : AbstractMenuCommand
     {
         public static bool CanSave;
-        public ProbeSaveMenu() { Text = "Save"; IsEnabled = false; }
+        public ProbeSaveMenu() { Text = "Save"; IsEnabled = false; BeginSeparator = true; }
         public override void OnParentPopup() { IsEnabled = CanSave; }
         public override object Run() { return "saved"; }
+    }
+
+    [oXMenuItem("Probe\\MainMenu\\File\\Close\\", 1)]
+    public class ProbeCloseMenu : AbstractMenuCommand
+    {
+        public ProbeCloseMenu() { Text = "Close"; }
+        public override object Run() { return null; }
+    }
+
+    /// <summary>Queues two items under one signal, as a merged wake-up sees them.</summary>
+    public class BatchQueuer : CQueuer<string>
+    {
+        public void AddBoth(string first, string second)
+        {
+            lock (m_Queue) { m_Queue.Enqueue(first); AddQue(second); }
+        }
     }
 
     public class Echo : MarshalByRefObject
@@ -110,7 +126,7 @@ namespace Tests
         public void LanguageFilesGiveTextsAndUnknownIdsFallBack()
         {
             string dir = Dirs.New();
-            File.WriteAllText(Path.Combine(dir, "Languages.xml"), "<Languages><Language><Name>Test</Name><EncodingName>utf-8</EncodingName><CodePage>65001</CodePage><DisplayName>Test</DisplayName><LCID>0</LCID></Language></Languages>");
+            File.WriteAllText(Path.Combine(dir, "Languages.xml"), "<Languages><!-- one --><Language><!-- test --><Name>Test</Name><EncodingName>utf-8</EncodingName><CodePage>65001</CodePage><DisplayName>Test</DisplayName><LCID>0</LCID></Language></Languages>");
             File.WriteAllText(Path.Combine(dir, "Test.xml"), "<strings><string ID=\"STR_HELLO\">Hello</string></strings>");
             ILanguageManager languages = (ILanguageManager)ixraNorServices.Services.GetService(typeof(ILanguageManager));
             ILanguageService language = (ILanguageService)ixraNorServices.Services.GetService(typeof(ILanguageService));
@@ -121,6 +137,12 @@ namespace Tests
                 Assert.Equal("Test", language.Language.Name);
                 Assert.Equal("Hello", language.GetString("STR_HELLO"));
                 Assert.Equal("STR_NONE", language.GetString("STR_NONE"));
+
+                LanguageManager configured = new LanguageManager();
+                ConfigCollection config = new ConfigCollection();
+                config["LanguagePath"] = dir;
+                configured.InitilizeService(config);
+                Assert.Equal("Hello", configured.GetLangStrings(configured.GetLanguage("Test"))["STR_HELLO"]);
             }
             finally
             {
@@ -164,14 +186,18 @@ namespace Tests
             MenuStrip strip = menus.BuildMainMenu("Probe\\MainMenu\\");
             ToolStripMenuItem file = (ToolStripMenuItem)Assert.Single(strip.Items);
             Assert.Equal("File", file.Text);
-            ToolStripMenuItem save = (ToolStripMenuItem)Assert.Single(file.DropDownItems);
+            Assert.Equal(3, file.DropDownItems.Count);
+            Assert.IsType<ToolStripSeparator>(file.DropDownItems[0]);
+            Assert.Equal("Close", file.DropDownItems[2].Text);
+            ToolStripMenuItem save = (ToolStripMenuItem)file.DropDownItems[1];
             Assert.False(save.Enabled);
+            Assert.IsType<ToolStripSeparator>(menus.MenuFactory.CreateSeparator());
 
             ContextMenuStrip context = menus.BuildContexMenu("Probe\\MainMenu\\File\\", this);
             ProbeSaveMenu.CanSave = true;
             context.Show(new System.Drawing.Point(0, 0));
-            Assert.True(context.Items[0].Enabled);
-            Assert.Equal(this, ((ICommand)context.Items[0]).Owner);
+            Assert.True(context.Items[1].Enabled);
+            Assert.Equal(this, ((ICommand)context.Items[1]).Owner);
             context.Close();
         }
 
@@ -201,6 +227,23 @@ namespace Tests
             manager.Redo();
             Assert.Equal(5, shape.Width);
             Assert.Equal(1, manager.UndoLevel);
+
+            manager.Undo();
+            shape.Width = 7;
+            manager.Redo();
+            Assert.Equal(7, shape.Width);
+        }
+
+        [Fact]
+        public void QueuerGoesOnAfterAHandlerThrows()
+        {
+            System.Threading.ManualResetEvent good = new System.Threading.ManualResetEvent(false);
+            BatchQueuer queue = new BatchQueuer();
+            queue.OnQue += (sender, item) => { if (item == "bad") throw new InvalidOperationException(item); good.Set(); };
+            queue.Start();
+            queue.AddBoth("bad", "good");
+            Assert.True(good.WaitOne(5000));
+            queue.Dispose();
         }
 
         [Fact]
@@ -211,6 +254,10 @@ namespace Tests
             server.RegisterRemoteObject();
             ClientRemoteObject<Echo> client = new ClientRemoteObject<Echo>("tcp", "127.0.0.1", 19876, "Echo", ObjectActivationType.ServerActivate);
             Assert.Equal("echo hi", client.RemoteObj.Say("hi"));
+
+            new ServerRemoteObject<Echo>("http", "127.0.0.1", 19877, "EchoHttp",
+                System.Runtime.Remoting.WellKnownObjectMode.SingleCall, ObjectActivationType.ServerActivate).RegisterRemoteObject();
+            Assert.Equal("echo hi", new ClientRemoteObject<Echo>("http", "127.0.0.1", 19877, "EchoHttp", ObjectActivationType.ServerActivate).RemoteObj.Say("hi"));
         }
 
         [Fact]

@@ -76,9 +76,9 @@ namespace PortalBuilder.Base
 		/// <summary>
 		/// Creates separator
 		/// </summary>
-		public ToolStripMenuItem CreateSeparator()
+		public ToolStripItem CreateSeparator()
 		{
-			ToolStripMenuItem menu = new ToolStripMenuItem();
+			ToolStripItem menu = new ToolStripSeparator();
 			return menu;
 		}
 

@@ -130,6 +130,7 @@ namespace PortalBuilder.Base
 					m_Queue.Clear();
 				}
 
+				AutoResetEvent stopEvent = m_StopEvent, queEvent = m_QueEvent;
 				m_StopEvent = null;
 				m_QueEvent = null;
 				m_Queue = null;
@@ -140,6 +141,8 @@ namespace PortalBuilder.Base
 					m_Thread.Abort();
 				}
 				m_Thread = null;
+				stopEvent.Close();
+				queEvent.Close();
 			}
 		}
 
@@ -163,7 +166,7 @@ namespace PortalBuilder.Base
 					bool bConti = false;
 					// An auto-reset event can merge several Sets into one wake-up, so each wake
 					// drains the queue until Dequeue throws on empty. An exception from a handler
-					// also ends this drain, and any remaining items wait for the next AddQue.
+					// drops only its own item; the drain goes on with the rest.
 					while (!bConti)
 					{
 						try
@@ -181,11 +184,12 @@ namespace PortalBuilder.Base
 						}
 						catch (InvalidOperationException er)
 						{
-							bConti = true;
+							// Dequeue throws this on an empty queue; a handler's own one does not end the drain.
+							bConti = m_Queue == null || m_Queue.Count == 0;
 						}
 						catch (Exception ex)
 						{
-							bConti = true;
+							bConti = m_Queue == null;
 						}
 					}
 				}

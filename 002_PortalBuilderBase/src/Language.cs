@@ -167,10 +167,10 @@ namespace PortalBuilder.Base
 				int LCID =0;
 
 				// Parse child elemnet
-				foreach (XmlElement elemnet in xmlElemnat.ChildNodes)
+				foreach (XmlNode node in xmlElemnat.ChildNodes)
 				{
-					// The foreach casts every child to XmlElement, so a comment or text node
-					// between elements throws InvalidCastException.
+					// A comment or text node between elements is skipped.
+					XmlElement elemnet = node as XmlElement;
 					if (elemnet != null)
 					{
 						switch (elemnet.Name)

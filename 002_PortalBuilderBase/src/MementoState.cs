@@ -16,8 +16,8 @@ namespace PortalBuilder.Base
         protected string m_Identifier = string.Empty;
         public MementoState()
         {
-            // The default identifier is the current tick count, unless a caller supplies one.
-            this.m_Identifier = System.DateTime.Now.Ticks.ToString();
+            // The default identifier is a new unique one, unless a caller supplies one.
+            this.m_Identifier = System.Guid.NewGuid().ToString();
             this.m_State = new Hashtable();
         }
 

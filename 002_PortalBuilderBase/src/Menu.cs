@@ -110,6 +110,6 @@ namespace PortalBuilder.Base
         /// Creates the separator.
         /// </summary>
         /// <returns></returns>
-        ToolStripMenuItem CreateSeparator();
+        ToolStripItem CreateSeparator();
     }
 }

@@ -106,7 +106,7 @@ namespace PortalBuilder.Base
             if (channel == null)
             {
                 BinaryServerFormatterSinkProvider provider = new BinaryServerFormatterSinkProvider();
-                provider.TypeFilterLevel = TypeFilterLevel.Full;
+                provider.TypeFilterLevel = TypeFilterLevel.Low;
                 IDictionary props = new Hashtable();
                 props["port"] = m_Port;
                 props["ChannelName"] = Protocol.ToLower() + ":" + Port.ToString();
@@ -115,6 +115,11 @@ namespace PortalBuilder.Base
                 {
                     TcpServerChannel tcpChannal = new TcpServerChannel(ChannelName, m_Port, provider);
                     NewChannal = tcpChannal;
+                }
+                else if (Protocol.ToUpper() == "HTTP")
+                {
+                    // The default sinks also read the SOAP that an HTTP client sends.
+                    NewChannal = new HttpServerChannel(ChannelName, m_Port);
                 }
                
                 ChannelServices.RegisterChannel(NewChannal);

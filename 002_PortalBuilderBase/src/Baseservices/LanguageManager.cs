@@ -41,6 +41,7 @@ namespace PortalBuilder.Base.Baseservices
 				// without extension, e.g. Designer.exe gives <base>Language\Designer\.
 				LanguagePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", Path.GetFileNameWithoutExtension(AppDomain.CurrentDomain.FriendlyName)) + Path.DirectorySeparatorChar;
 			}
+			if (!LanguagePath.EndsWith(Path.DirectorySeparatorChar.ToString())) LanguagePath += Path.DirectorySeparatorChar;
 
 
 			LoadLanguages();
@@ -114,7 +115,7 @@ namespace PortalBuilder.Base.Baseservices
 				// source image type.
 				string imgPath = LanguagePath + lang.Name + ".bmp";
 				Bitmap bmp = new Bitmap(langImg);
-				bmp.Save(imgPath);
+				bmp.Save(imgPath, System.Drawing.Imaging.ImageFormat.Bmp);
 			}
 
 
@@ -304,7 +305,8 @@ namespace PortalBuilder.Base.Baseservices
 				{
 					foreach (XmlNode nLang in childNode.ChildNodes)
 					{
-						m_Languages.Add(Language.FromXMLElemant(nLang as XmlElement));
+						Language language = Language.FromXMLElemant(nLang as XmlElement);
+						if (language != null) m_Languages.Add(language);
 					}
 				}
 			}

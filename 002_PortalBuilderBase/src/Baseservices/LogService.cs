@@ -145,11 +145,10 @@ namespace PortalBuilder.Base.Baseservices
                 ILogMessage logMsg = queueObj as ILogMessage;
                 if (logMsg != null)
                 {
-                    // The list is enumerated outside the lock. An add or remove during this loop
-                    // throws, and the outer catch drops the message for the providers that remain.
-                    foreach (ILogProvider logProvider in m_LogProviders)
+                    // The list is enumerated inside the lock, so a provider added meanwhile waits.
+                    lock (m_LogProviders)
                     {
-                        lock (m_LogProviders)
+                        foreach (ILogProvider logProvider in m_LogProviders)
                         {
                             try
                             {

@@ -462,8 +462,9 @@ namespace PortalBuilder.Base.Baseservices
         {
             if (menuItems != null)
             {
-                foreach (ToolStripMenuItem mi in menuItems)
+                foreach (ToolStripItem item in menuItems)
                 {
+                    ToolStripMenuItem mi = item as ToolStripMenuItem;
                     if (mi is IMenuCommand)
                     {
                         if ((mi as IMenuCommand).Path == path)
@@ -472,7 +473,8 @@ namespace PortalBuilder.Base.Baseservices
                         }
                         else
                         {
-                            return FindCommandMenuItemByPath(path, mi.DropDownItems);
+                            ToolStripMenuItem found = FindCommandMenuItemByPath(path, mi.DropDownItems);
+                            if (found != null) return found;
                         }
                     }
                 }

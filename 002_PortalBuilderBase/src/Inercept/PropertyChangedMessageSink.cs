@@ -41,9 +41,9 @@ namespace PortalBuilder.Base.Inercept
 		{
 			IMethodCallMessage call = msg as IMethodCallMessage;
 
-			// Only synchronous calls are inspected. AsyncProcessMessage passes calls straight
-			// through without events.
-			if (call != null && m_Owner != null && call.MethodName.StartsWith("set_"))
+			// Only synchronous calls are inspected, and indexers pass through. AsyncProcessMessage
+			// passes calls straight through without events.
+			if (call != null && m_Owner != null && call.MethodName.StartsWith("set_") && call.InArgCount == 1)
 			{
 				string propName = call.MethodName.Substring(4);
 				PropertyInfo propInfo = GetProperty(propName);

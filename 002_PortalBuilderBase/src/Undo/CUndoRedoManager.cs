@@ -56,6 +56,8 @@ namespace PortalBuilder.Base.Undo
 
 		protected bool m_RequireUndo = true;
 
+		private bool m_Redoing;
+
 		public bool RequireUndo
 		{
 			get { return m_RequireUndo; }
@@ -132,6 +134,8 @@ namespace PortalBuilder.Base.Undo
 					// undo time.
 					UndoRedoStackItem item = new UndoRedoStackItem(sender, e.Property, e.OldValue);
 					m_UndoStack.Push(item);
+					// A new edit, not a redo, makes the redo values stale.
+					if (!m_Redoing) m_RedoStack.Clear();
 					OnUndoRedoChange();
 				}
 			}
@@ -215,6 +219,7 @@ namespace PortalBuilder.Base.Undo
 						// undoable.
 						UndoRedoStackItem item = m_RedoStack.Pop();
 
+						m_Redoing = true;
 						item.Redo(this);
 						OnRedo(item);
 						OnUndoRedoChange();
@@ -225,6 +230,10 @@ namespace PortalBuilder.Base.Undo
 				}
 				catch
 				{
+				}
+				finally
+				{
+					m_Redoing = false;
 				}
 		}
 
