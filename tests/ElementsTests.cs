@@ -238,6 +238,16 @@ namespace Tests
 
             foreach (Color colour in new[] { Color.Red, Color.Blue, Color.Red })
                 Assert.True(PumpUntil(() => Seen(show).ToArgb() == colour.ToArgb(), 3000), colour.Name + " did not come");
+
+            // A copy into another folder renames each image in its own slot, past a missing one.
+            ucSlideShow other = (ucSlideShow)Make("ucSlideShow");
+            other.ModelDirectory = Library(new Picture("red.png", Color.Red));
+            other.ImagePaths = new[] { "gone.png", "red.png" };
+            string dest = Library(new Picture("red.png", Color.Blue));
+            other.CopyResourceFiles(Path.Combine(dest, "Data"));
+            Assert.Equal("gone.png", other.ImagePaths[0]);
+            Assert.NotEqual("red.png", other.ImagePaths[1]);
+            Assert.True(File.Exists(Path.Combine(dest, "Data", other.ImagePaths[1])));
         }
 
         [Fact]
@@ -280,6 +290,8 @@ namespace Tests
             video.ModelDirectory = Library();
             WriteAvi(Path.Combine(video.ModelDirectory, "Data", "clip.avi"), 20);
             video.VideoPath = "clip.avi";
+            // The same file picked again stays.
+            video.VideoPath = "clip.avi";
             video.StartTime = 0.5;
             video.EndTime = 0.9;
             video.Mute = true;
@@ -321,6 +333,8 @@ namespace Tests
             Assert.True(refresh.Enabled);
             Assert.Equal(2 * 60 * 1000, refresh.Interval);
             Assert.False(((System.Windows.Forms.Timer)Field(web, "timer2")).Enabled);
+            // A new element refreshes every 15 minutes, as its default says.
+            Assert.Equal(15 * 60 * 1000, ((System.Windows.Forms.Timer)Field(Make("ucWebPage"), "timer1")).Interval);
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace CalriVio.Elements
                     }
 
                     string DestFileName = System.IO.Path.Combine(ModelDir, info.Name);
-                    if (System.IO.Directory.Exists(ModelDir) == false)
+                    if (ModelDir != string.Empty && System.IO.Directory.Exists(ModelDir) == false)
                     {
                         System.IO.Directory.CreateDirectory(ModelDir);
                     }

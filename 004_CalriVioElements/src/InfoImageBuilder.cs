@@ -122,7 +122,8 @@ namespace CalriVio.Elements
 				return m_ImagePath;
 			}
 			// Once the element is loaded, replacing the path deletes the file the old path named
-			// in the Data folder. The picture is detached from it first.
+			// in the Data folder. The picture is detached from it and the image, which holds the
+			// file open, is released first.
 			set
 			{
 				if(m_ImageLoaded && m_ImagePath != string.Empty)
@@ -130,6 +131,11 @@ namespace CalriVio.Elements
 					if(pic.Image != null)
 					{
 						pic.Image = null;
+					}
+					if(m_Image != null)
+					{
+						m_Image.Dispose();
+						m_Image = null;
 					}
 					string imageFile = System.IO.Path.Combine(ModelDirectory, "Data", m_ImagePath);
 					if(System.IO.File.Exists(imageFile))

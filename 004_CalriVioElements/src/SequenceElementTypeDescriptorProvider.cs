@@ -100,17 +100,18 @@ namespace CalriVio.Elements
                     provider.GetService(typeof(System.Windows.Forms.Design.IWindowsFormsEditorService));
             }
 
-            // Without the editor service no dialog is shown.
+            // Without the editor service no dialog is shown, and the value stays.
             if (svc == null)
-                return null;
+                return value;
 
             if (context.Instance != null && context.Instance is IInfoSequence)
             {
+                frmSequenceCreate newFrm = null;
                 try
                 {
                     IInfoSequence seq = (IInfoSequence)context.Instance;
 
-                    frmSequenceCreate newFrm = new frmSequenceCreate(seq);
+                    newFrm = new frmSequenceCreate(seq);
                     // Changes made in the dialog are saved at once when the model already has a
                     // file name.
                     if (newFrm.ShowDialog() == System.Windows.Forms.DialogResult.OK && seq.ModelFileName != string.Empty)
@@ -118,12 +119,16 @@ namespace CalriVio.Elements
                         seq.Save(seq.ModelFileName);
                     }
 
-                    newFrm.Dispose();
                 }
                 catch (System.Exception err)
                 {
                     // Errors are shown to the user and not rethrown.
                     System.Windows.Forms.MessageBox.Show(err.Message, Services.cydeNex.Language.GetString("STR_CALRIVIO_ERROR"));
+                }
+                finally
+                {
+                    if (newFrm != null)
+                        newFrm.Dispose();
                 }
 
                 // The same object is returned, because the dialog edits the sequence in place.

@@ -133,7 +133,8 @@ namespace CalriVio.Elements
 				throw new FileNotFoundException("",FileName);
 			IInfoBaseModel BaseModel = null;
             IFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-			Stream stream = new FileStream(FileName,FileMode.Open);
+			formatter.Binder = new CModelBinder();
+			Stream stream = new FileStream(FileName,FileMode.Open,FileAccess.Read);
 			try
 			{
 				BaseModel = (IInfoBaseModel)formatter.Deserialize(stream);
@@ -440,13 +441,13 @@ namespace CalriVio.Elements
 		public virtual bool ShowConfig()
 		{
 			bool Result = false;
+			Control ctlParent = this.Parent;
+			Point OldPoint = Location;
+			Rectangle oldClientsRect = ClientArea;
+			double actZoom = Zoom;
 			try
 			{
 				m_Editing = true;
-				Control ctlParent = this.Parent;
-				Point OldPoint = Location;
-				Rectangle oldClientsRect = ClientArea;
-				double actZoom = Zoom;
 				Zoom = 100;
 				OnControlSelected -= new EventHandler(ucElementBase_OnControlSelected); 
 				if (ctlParent != null)
@@ -458,12 +459,6 @@ namespace CalriVio.Elements
 				}
 				frmConfig.Dispose();
 				frmConfig = null;
-				Zoom = actZoom;
-				base.Location = OldPoint;
-				ClientArea = oldClientsRect;
-                OnControlSelected += new EventHandler(ucElementBase_OnControlSelected);
-				if (ctlParent != null)
-					ctlParent.Controls.Add(LayoutControl);    
 			}
 			catch(Exception e)
 			{
@@ -471,6 +466,13 @@ namespace CalriVio.Elements
 			}
 			finally
 			{
+				// The element goes back to its page as it was, even when the dialog failed.
+				Zoom = actZoom;
+				base.Location = OldPoint;
+				ClientArea = oldClientsRect;
+                OnControlSelected += new EventHandler(ucElementBase_OnControlSelected);
+				if (ctlParent != null)
+					ctlParent.Controls.Add(LayoutControl);    
 				m_Editing = false;
 			}
 			return Result;
@@ -948,7 +950,9 @@ namespace CalriVio.Elements
 				m_BorderPen = new Pen(BorderColor1,BorderWidth*(float)Zoom/100);
 			else
 			{
-				m_BorderPen = new Pen(new LinearGradientBrush(this.ClientRectangle,this.BorderColor1,this.BorderColor2,GetGradientMode(this.BorderGradient)),BorderWidth*(float)Zoom/100);
+				// The pen keeps its own copy of the brush.
+				using (LinearGradientBrush borderBrush = new LinearGradientBrush(this.ClientRectangle,this.BorderColor1,this.BorderColor2,GetGradientMode(this.BorderGradient)))
+					m_BorderPen = new Pen(borderBrush,BorderWidth*(float)Zoom/100);
 			}
 			m_BorderPen.Alignment = PenAlignment.Inset;
 			base.Invalidate();

@@ -59,7 +59,7 @@ namespace CalriVio.Elements
         {
             this.components = new System.ComponentModel.Container();
 
-            this.timer = new System.Windows.Forms.Timer();
+            this.timer = new System.Windows.Forms.Timer(this.components);
 
             this.SuspendLayout();
             // Ticks once per second, and m_ElapsedTime counts in the same milliseconds.
@@ -170,11 +170,14 @@ namespace CalriVio.Elements
 
             if (!m_InPresentation)
             {
-                StringFormat sf = new StringFormat();
-                sf.Alignment = StringAlignment.Center;
-                sf.LineAlignment = StringAlignment.Center;
+                using (StringFormat sf = new StringFormat())
+                using (Font font = new Font("Verdana", 10))
+                {
+                    sf.Alignment = StringAlignment.Center;
+                    sf.LineAlignment = StringAlignment.Center;
 
-                e.Graphics.DrawString(string.Format("{0} ({1})", ModelName, DisplayName), new Font("Verdana", 10), Brushes.Gray, ClientRectangle, sf);
+                    e.Graphics.DrawString(string.Format("{0} ({1})", ModelName, DisplayName), font, Brushes.Gray, ClientRectangle, sf);
+                }
             }
         }
 

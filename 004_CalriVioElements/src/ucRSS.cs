@@ -383,7 +383,7 @@ namespace CalriVio.Elements
       try
       {
         // The list is rebuilt on every reload, so links dropped from the feed disappear.
-        m_RSSLinks.Clear();
+        lock (m_RSSLinks) m_RSSLinks.Clear();
 
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(m_URL);
         request.Timeout = 10000;
@@ -392,8 +392,18 @@ namespace CalriVio.Elements
         XmlDocument rssDoc = new XmlDocument();
         // No resolver, so the document cannot pull in external DTDs or entities.
         rssDoc.XmlResolver = null;
-        rssDoc.Load(rssStream);
+        try
+        {
+          rssDoc.Load(rssStream);
+        }
+        finally
+        {
+          // The response goes back to the connection pool, read or not.
+          response.Close();
+        }
         XmlNodeList rssItems = rssDoc.GetElementsByTagName("item");
+        // The UI thread's timer2 reads the list, so it is filled under the lock.
+        lock (m_RSSLinks)
         foreach (XmlNode rssNode in rssItems)
         {
           if (rssNode.HasChildNodes)
@@ -554,13 +564,17 @@ namespace CalriVio.Elements
       try
       {
         // Advances to the next article and wraps to the first after the last.
-        m_CurrentLink++;
-        if (m_CurrentLink >= m_RSSLinks.Count)
+        string link;
+        lock (m_RSSLinks)
         {
-          m_CurrentLink = 0;
-        }
+          m_CurrentLink++;
+          if (m_CurrentLink >= m_RSSLinks.Count)
+          {
+            m_CurrentLink = 0;
+          }
 
-        string link = m_RSSLinks[m_CurrentLink];
+          link = m_RSSLinks[m_CurrentLink];
+        }
         Navigate(link);
       }
       catch(Exception ex)

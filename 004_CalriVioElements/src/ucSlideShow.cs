@@ -296,6 +296,7 @@ namespace CalriVio.Elements
             {
                 List<string> destPath = new List<string>();
                 List<string> sourcePath = new List<string>();
+                List<int> destIndex = new List<int>();
 
                 for (int i = 0; i < this.ImagePaths.Length; ++i)
                 {
@@ -311,6 +312,7 @@ namespace CalriVio.Elements
 
                             destPath.Add(destFilePath2);
                             sourcePath.Add(destFilePath);
+                            destIndex.Add(i);
                         }
                     }
                 }
@@ -321,12 +323,12 @@ namespace CalriVio.Elements
 
                     if (API.APIFileOperation(API.FosFunction.FO_COPY, sourcePath.ToArray(), destPath.ToArray(), mainHandle, API.FofFlags.FOF_MULTIDESTFILES | API.FofFlags.FOF_NOCONFIRMATION))
                     {
-                        // On success the stored paths are replaced by the copies' file names, so
-                        // the element refers to the names used in DestDir.
+                        // On success the stored paths are replaced by the copies' file names, each in
+                        // its own slot, so the element refers to the names used in DestDir.
                         int i = 0;
                         foreach (string fName in destPath)
                         {
-                            this.ImagePaths[i] = System.IO.Path.GetFileName(fName);
+                            this.ImagePaths[destIndex[i]] = System.IO.Path.GetFileName(fName);
                             ++i;
                         }
                     }
@@ -518,10 +520,12 @@ namespace CalriVio.Elements
             string destFilePath = Path.Combine(imagesDir, ImagePath);
             if (File.Exists(destFilePath))
             {
-                Image image = Image.FromFile(destFilePath);
+                Image image;
                 // Each image is scaled to the client size plus the border width. Example: a 200 x
-                // 150 client area with BorderWidth 2 gives a 202 x 152 bitmap.
-                image = ResizeBitmap((Bitmap)image, ClientRectangle.Width + this.BorderWidth, ClientRectangle.Height + this.BorderWidth);
+                // 150 client area with BorderWidth 2 gives a 202 x 152 bitmap. The file's own
+                // image is released at once, so the file is not held open.
+                using (Image fileImage = Image.FromFile(destFilePath))
+                    image = ResizeBitmap((Bitmap)fileImage, ClientRectangle.Width + this.BorderWidth, ClientRectangle.Height + this.BorderWidth);
                 m_Images.Add(image);
 
                 SetPicLayout();

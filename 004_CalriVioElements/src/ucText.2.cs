@@ -173,12 +173,12 @@ namespace CalriVio.Elements
         /// The new text is written through the property descriptor and saved directly, and the
         /// value the property now holds is returned: the grid sets what it gets back when that
         /// differs (Mono's grid compares it with the property, not with the value passed in).
-        /// Returns null when no editor service is available.
+        /// Returns the value unchanged when no editor service is available.
         /// </summary>
         public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, System.IServiceProvider provider, object value)
         {
             System.Windows.Forms.Design.IWindowsFormsEditorService oEditorService = null;
-            frmTextEditor oTextEditor;
+            frmTextEditor oTextEditor = null;
 
             // Get the editor service.
             if (provider != null)
@@ -187,9 +187,9 @@ namespace CalriVio.Elements
                     as System.Windows.Forms.Design.IWindowsFormsEditorService;
             }
 
-            // If it fails return.
+            // If it fails return the value unchanged.
             if (oEditorService == null)                            
-                return null;
+                return value;
 
             // Errors from the dialog, the setter or Save are shown in a message box rather than
             // passed on to the grid.
@@ -208,14 +208,18 @@ namespace CalriVio.Elements
                             if ((context.Instance as IInfoText).ModelFileName != string.Empty)
                                 (context.Instance as IInfoText).Save((context.Instance as IInfoText).ModelFileName);
                         }
-                        oTextEditor.Dispose();
-                        oTextEditor = null;
                     }
                 }
                 catch (Exception ex)
                 {
                     System.Windows.Forms.MessageBox.Show(ex.Message, cydeNex.Language.GetString("STR_CALRIVIO_ERROR"), 
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                finally
+                {
+                    if (oTextEditor != null)
+                        oTextEditor.Dispose();
+                    oTextEditor = null;
                 }
             }
 

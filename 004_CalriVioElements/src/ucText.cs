@@ -72,6 +72,8 @@ namespace CalriVio.Elements
 			MyInitComponent();
 			m_DisplayName = CalriVio.Services.cydeNex.Language.GetString("STR_ELEMENT_TEXT");			
 			m_Timer.Elapsed +=new System.Timers.ElapsedEventHandler(m_Timer_Elapsed);
+			// The ticks run on the UI thread, where painting and resizing read the same fields.
+			m_Timer.SynchronizingObject = this;
 		}
 		/// <summary>
 		/// This constructor is needed when the serialized objects are serialized using
@@ -104,11 +106,13 @@ namespace CalriVio.Elements
 			// The handler is attached only after properties are restored. Restoring ScrollSpeed
 			// may already have set the timer interval.
 			m_Timer.Elapsed +=new System.Timers.ElapsedEventHandler(m_Timer_Elapsed);
+			// The ticks run on the UI thread, where painting and resizing read the same fields.
+			m_Timer.SynchronizingObject = this;
 		}
 						
 		~ucText()
 		{
-			Dispose();
+			Dispose(false);
 		}
 		/// <summary>
 		/// This method should be used instead of the component designer generated one.
@@ -445,8 +449,8 @@ namespace CalriVio.Elements
 		/// </summary>
 		private void m_Timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
-            // This runs on a System.Timers thread pool thread, not the UI thread. Exceptions are
-            // swallowed so that a failing tick cannot crash the timer thread.
+            // This runs on the UI thread, through the timer's SynchronizingObject. Exceptions are
+            // swallowed so that a failing tick cannot stop the animation.
             try
             {
                 double intervalSeconds;
@@ -585,8 +589,7 @@ namespace CalriVio.Elements
                         }
                         break;
                 }
-				// Invalidate only queues a repaint, so it can be requested from the timer thread.
-				// The drawing itself happens later in OnPaint.
+				// Invalidate only queues a repaint; the drawing itself happens later in OnPaint.
 				this.Invalidate();
 			}
 			catch(Exception)

@@ -82,8 +82,8 @@ namespace CalriVio.Elements
             set
             {
                 // Replacing a path deletes the previous file from the Data folder, so two elements
-                // must not share one file name.
-                if ((m_IsVideoLoaded == true) && (m_VideoPath != string.Empty))
+                // must not share one file name. The same name again keeps its file.
+                if ((m_IsVideoLoaded == true) && (m_VideoPath != string.Empty) && (m_VideoPath != value))
                 {
                     string FileName = System.IO.Path.Combine(ModelDirectory, "Data", m_VideoPath);
                     if (System.IO.File.Exists(FileName) == true)
@@ -93,8 +93,6 @@ namespace CalriVio.Elements
                     m_VideoPath = string.Empty;
                 }
 
-                // Assigning the same name again deletes that file first, and SetVideo then finds
-                // nothing to load.
                 m_VideoPath = value;
                 SetVideo();
             }

@@ -147,7 +147,7 @@ namespace CalriVio.Elements
             // timer1
             // 
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
-            this.timer1.Interval = 1000;
+            this.timer1.Interval = m_RefreshPeriod * 60 * 1000;
             // 
             // timer2
             // 

@@ -85,7 +85,8 @@ namespace CalriVio.Model
             IInfoBaseModel RetObj = null;
 
             IFormatter formatter = new BinaryFormatter();
-            Stream stream = new FileStream(FileName, FileMode.Open);
+            formatter.Binder = new CModelBinder();
+            Stream stream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
             try
             {
                 RetObj = (IInfoBaseModel)formatter.Deserialize(stream);

@@ -121,8 +121,9 @@ namespace CalriVio.Model
             try
             {
                 fs = new FileStream(FileName,
-                                    FileMode.Open);
+                                    FileMode.Open, FileAccess.Read);
                 BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new CModelBinder();
 
                 TheNode = (CustomTreeNode)formatter.Deserialize(fs);
             }

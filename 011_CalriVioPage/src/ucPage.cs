@@ -494,7 +494,8 @@ namespace CalriVio.Page
             CalriVio.Model.IInfoBaseModel page = null;
 
             IFormatter serializer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            Stream stream = new FileStream(FileName, FileMode.Open);
+            serializer.Binder = new CalriVio.Model.CModelBinder();
+            Stream stream = new FileStream(FileName, FileMode.Open, FileAccess.Read);
 
             try
             {
