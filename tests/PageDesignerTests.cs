@@ -329,6 +329,10 @@ namespace Tests
             Assert.Equal(GradientModeEnum.Vertical, page.BackGradient);
             Assert.Equal(end, page.EndTime);
             Assert.Equal(new Size(400, 300), page.Size);
+            // The gradient spans the page as it is now shown.
+            System.Drawing.Drawing2D.LinearGradientBrush back = (System.Drawing.Drawing2D.LinearGradientBrush)typeof(ucPage)
+                .GetField("m_BackBrush", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+            Assert.Equal(new SizeF(400, 300), back.Rectangle.Size);
 
             IInfoElement text = Make("ucText");
             designer.InsertElement(text);

@@ -122,8 +122,8 @@ namespace CalriVio.Model
                 if (node == dragNode)
                     return;
 
-            // Move the node (remove from current parent and add to new parent)
-            dragNode.Parent.Nodes.Remove(dragNode);
+            // Move the node (remove from current parent, or the top level, and add to new parent)
+            dragNode.Remove();
             destinationNode.Nodes.Add(dragNode);
 
             // If we're not moving a virtual directory (i.e. we're moving a node that

@@ -1026,6 +1026,13 @@ namespace CalriVio.Page
             }
         }
 
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            // A gradient is laid over the page's bounds, so it follows them.
+            SetBackBrush();
+        }
+
         private void SetBackBrush()
         {
             if (m_BackBrush != null)
