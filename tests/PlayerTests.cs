@@ -5,9 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using CalriVio.Page;
 using CalriVio.Server;
+using CalriVio.Server.Utils;
 using CalriVio.ZipLib;
 using PortalBuilder.LicenseManager;
 using Xunit;
@@ -88,8 +90,11 @@ namespace Tests
         private static void Escape(CCalriVioEngine engine)
         {
             Form form = engine.FullScreenForm;
+            bool finished = false;
+            engine.EngineFinnished += delegate { finished = true; };
             typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new KeyEventArgs(Keys.Escape) });
             Assert.True(form.IsDisposed);
+            Assert.True(finished);
             engine.Dispose();
         }
 
@@ -130,6 +135,58 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(folder, "Old.zip")));
             Assert.True(File.Exists(Path.Combine(folder, "Running.zip")));
             Escape(engine);
+        }
+
+        [Fact]
+        public void TwoChangesAtOnceLeaveOnePageShown()
+        {
+            Settings();
+            DateTime now = DateTime.Now;
+            CCalriVioEngine engine = Start();
+            MethodInfo change = typeof(CCalriVioEngine).GetMethod("m_ProjectsManager_PresentationChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+            Thread[] threads = new[] { "A", "B" }.Select(name => Path.ChangeExtension(Package(name, now, now.AddHours(1), Color.Red), ".ispg"))
+                .Select(file => new Thread(() => change.Invoke(engine, new object[] { null, new ProjectsManagerEventArgs2(file) }))).ToArray();
+            foreach (Thread thread in threads)
+                thread.Start();
+            foreach (Thread thread in threads)
+                thread.Join();
+            DateTime settled = DateTime.Now.AddSeconds(3);
+            WaitFor(() => DateTime.Now > settled, 5);
+            Assert.Single(engine.FullScreenForm.Controls.OfType<ucPage>());
+            Escape(engine);
+        }
+
+        [Fact]
+        public void WatcherTellsEachHandlerOfACopiedFileAndGivesUpAFileStillWrittenWhenDisposed()
+        {
+            string folder = Dirs.New();
+            ExtendedFileSystemWatcher watcher = new ExtendedFileSystemWatcher(folder);
+            watcher.EnableRaisingEvents = true;
+            int told = 0;
+            watcher.OnFileCopied += delegate { Interlocked.Increment(ref told); };
+            watcher.OnFileCopied += delegate { Interlocked.Increment(ref told); };
+            File.WriteAllText(Path.Combine(folder, "a.zip"), "a");
+            WaitFor(() => told == 2, 10);
+            using (new FileStream(Path.Combine(folder, "b.zip"), FileMode.Create, FileAccess.Write, FileShare.None))
+            {
+                Thread.Sleep(1000);
+                Assert.True(Task.Run(() => watcher.Dispose()).Wait(5000));
+            }
+        }
+
+        [Fact]
+        public void AFailedPageShowsAnErrorPageFillingTheFormUntilAPageLoads()
+        {
+            CalriVio.Server.frmFullScreen form = new CalriVio.Server.frmFullScreen();
+            form.Show();
+            form.AddPage(null, "bad.ispg");
+            CalriVio.Default.ucErrorPage error = Assert.Single(form.Controls.OfType<CalriVio.Default.ucErrorPage>());
+            Assert.Equal(form.ClientSize, error.Size);
+            ucPage page = new ucPage();
+            form.AddPage(page, "good.ispg");
+            Assert.Empty(form.Controls.OfType<CalriVio.Default.ucErrorPage>());
+            Assert.Equal(form.ClientSize, page.Size);
+            form.Close();
         }
 
         [Fact]

@@ -31,6 +31,7 @@ namespace CalriVio.Server
                 // Forms and default values
                 m_FullScreenForm = new frmFullScreen();
                 m_FullScreenForm.FormClosing += new FormClosingEventHandler(FullScreenForm_FormClosing);
+                m_FullScreenForm.PresentationClosed += new EventHandler(FullScreenForm_PresentationClosed);
 
                 // ProjectsManager
                 m_ProjectsManager = new CProjectsManager();
@@ -155,6 +156,8 @@ namespace CalriVio.Server
                 return;
             }
             
+            // A page set by an earlier change that raced this one is stopped and disposed first.
+            DisposeCurrentPage();
             if (FileName == string.Empty)
                 return;
             // The loaded model is only a source for the player. It is stopped and disposed once

@@ -207,7 +207,7 @@ namespace CalriVio.Server
                         NewPage.StartTime = Page.StartTime;
                         NewPage.EndTime = Page.EndTime;
                         NewPage.ModelName = Page.ModelName;
-                        m_DataPages.Add(NewPage);
+                        lock (m_DataPages) m_DataPages.Add(NewPage);
                         if (m_CurrentPageData == null)
                         {
                             if (PresentationChanged != null)
@@ -224,6 +224,8 @@ namespace CalriVio.Server
                                 File.Delete(Path);
                         }
                     }
+                    // Only its file name is kept, so the loaded page is let go.
+                    ClosePage(Page);
                 }
 
             }
@@ -361,7 +363,7 @@ namespace CalriVio.Server
                         CurrentPage.StartTime = Page.StartTime;
                         CurrentPage.EndTime = Page.EndTime;
                         CurrentPage.ModelName = Page.ModelName;
-                        m_DataPages.Add(CurrentPage);
+                        lock (m_DataPages) m_DataPages.Add(CurrentPage);
 
                         // Chooses the entry whose start time is nearest to now, past or future,
                         // and on a tie the one found later. Example: starts 2 h ago and 1 h ahead
@@ -424,6 +426,8 @@ namespace CalriVio.Server
             try
             {
                 #region Update times list
+                // The start-up scan, the queue and the timer change the list on their own threads.
+                lock (m_DataPages)
                 foreach (PageData PD in m_DataPages)
                     sw.WriteLine(string.Format("{0},{1},{2}", PD.ModelName, PD.StartTime, PD.EndTime));
                 #endregion
@@ -457,8 +461,9 @@ namespace CalriVio.Server
                 }
                 else if (m_CurrentPageData.EndTime < DateTime.Now)
                 {
-                    if (m_DataPages.Contains(m_CurrentPageData))
-                        m_DataPages.Remove(m_CurrentPageData);
+                    lock (m_DataPages)
+                        if (m_DataPages.Contains(m_CurrentPageData))
+                            m_DataPages.Remove(m_CurrentPageData);
 
                     m_CurrentPageData = null;
                     SetNextPage();
@@ -491,7 +496,7 @@ namespace CalriVio.Server
             m_FileWatch.EnableRaisingEvents = false;
             try
             {
-                m_DataPages.Clear();
+                lock (m_DataPages) m_DataPages.Clear();
 
                 if (m_Timer != null)
                     m_Timer.Stop();
@@ -527,6 +532,7 @@ namespace CalriVio.Server
         /// </summary>
         private void SetNextPage()
         {
+            lock (m_DataPages)
             for (int i = 0; i < m_DataPages.Count; i++)
             {
                 PageData PD = m_DataPages[i];
@@ -569,7 +575,7 @@ namespace CalriVio.Server
             }
             m_FileWatch = null;
 
-            m_DataPages.Clear();
+            lock (m_DataPages) m_DataPages.Clear();
         }
 
         #endregion

@@ -59,6 +59,9 @@ namespace CalriVio.Server
             try
             {
                 this.SuspendLayout();
+                // An error page left by an earlier failed load goes with the page it stood for.
+                foreach (Control Old in new System.Collections.ArrayList(this.Controls))
+                    if (Old is ucErrorPage) { this.Controls.Remove(Old); Old.Dispose(); }
                 if (m_CurrentPage != null)
                 {
                     m_CurrentPage.Stop();
@@ -87,6 +90,7 @@ namespace CalriVio.Server
                 ErrorPage.Dock = DockStyle.Fill;
                 this.Controls.Add(ErrorPage);
                 ErrorPage.Visible = true;
+                this.ResumeLayout();
             }
         }
         #endregion
@@ -102,11 +106,12 @@ namespace CalriVio.Server
     #region CLR
 
     /// <summary>
-    /// The base layout is not called. Only the current page, when it is the first control, is
-    /// refilled and shown.
+    /// The current page, when it is the first control, is refilled and shown, then the base lays
+    /// out the docked controls.
     /// </summary>
     protected override void OnLayout(LayoutEventArgs e)
     {
+        base.OnLayout(e);
         if (this.Controls.Count > 0 && this.Controls[0] == m_CurrentPage as Control)
         {
             this.Controls[0].Dock = DockStyle.Fill;
@@ -130,6 +135,12 @@ namespace CalriVio.Server
 			RemoveControl();
 			Thread.Sleep(1000);
 			base.OnFormClosing(e);
+			if (!e.Cancel)
+			{
+				Cursor.Show();
+				if (PresentationClosed != null)
+					PresentationClosed(this, EventArgs.Empty);
+			}
 		}
 		private object m_Tag;
 		public object Tag {

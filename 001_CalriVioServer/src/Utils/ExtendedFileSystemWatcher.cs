@@ -75,10 +75,12 @@ namespace CalriVio.Server.Utils
         #region Destructor
         ~ExtendedFileSystemWatcher()
         {
-            if (m_Que != null)
+            CQueuer Que = m_Que;
+            if (Que != null)
             {
-                m_Que.Stop();
+                // Cleared first, so a file still awaited is given up and Stop need not wait for it.
                 m_Que = null;
+                Que.Stop();
             }
         }
         #endregion
@@ -87,10 +89,12 @@ namespace CalriVio.Server.Utils
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
-            if (m_Que != null)
+            CQueuer Que = m_Que;
+            if (Que != null)
             {
-                m_Que.Stop();
+                // Cleared first, so a file still awaited is given up and Stop need not wait for it.
                 m_Que = null;
+                Que.Stop();
             }
         }
         #endregion
@@ -120,7 +124,7 @@ namespace CalriVio.Server.Utils
             Created += new FileSystemEventHandler(CAFSWatcher_Created);
         }
         /// <summary>
-        /// Polls every 20 ms until the file opens. On timeout or error no event is raised.
+        /// Polls every 20 ms until the file opens. On timeout, disposal or error no event is raised.
         /// </summary>
         private void WaitForFileToBeCopied(string FileName)
         {
@@ -132,7 +136,7 @@ namespace CalriVio.Server.Utils
                 {
                     System.Threading.Thread.Sleep(20);
                     TimeSpan TS = DateTime.Now.Subtract(StartTime);
-                    if (TS.TotalSeconds > WaitForCopyTimeOut)
+                    if (TS.TotalSeconds > WaitForCopyTimeOut || m_Que == null)
                     {
                         bCopied = false;
                         break;
@@ -144,9 +148,12 @@ namespace CalriVio.Server.Utils
             {
                 bCopied = false;
             }
+            // Each handler is called on its own, since only a single-target delegate runs
+            // asynchronously.
             if (bCopied)
                 if (OnFileCopied != null)
-                    OnFileCopied.BeginInvoke(this, new ExtendedFileSystemWatcherEventArgs(FileName), null, null);
+                    foreach (ExtendedFileSystemWatcherHandler Handler in OnFileCopied.GetInvocationList())
+                        Handler.BeginInvoke(this, new ExtendedFileSystemWatcherEventArgs(FileName), null, null);
         }
         private bool CanOpenFile(string FileName)
         {
