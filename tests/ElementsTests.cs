@@ -505,6 +505,23 @@ namespace Tests
         }
 
         [Fact]
+        public void SpinnerCirclesDrawPastTheirEightColours()
+        {
+            int circles = CalriVio.IDEControls.Circle.NumberOfCircles;
+            CalriVio.IDEControls.Circle.NumberOfCircles = 16;
+            try
+            {
+                using (Bitmap bitmap = new Bitmap(50, 50))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    new CalriVio.IDEControls.Circle(9).Darw(g, 1);
+            }
+            finally
+            {
+                CalriVio.IDEControls.Circle.NumberOfCircles = circles;
+            }
+        }
+
+        [Fact]
         public void CopiesOwnTheirPartsAndPagesAndSequencesLetGoOfTheirElements()
         {
             ucClock clock = (ucClock)Make("ucClock");

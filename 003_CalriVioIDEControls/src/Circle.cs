@@ -89,7 +89,8 @@ namespace CalriVio.IDEControls
             int g = StartColor.G + GreenStep * index;
             int b = StartColor.B + BlueStep * index;
 
-            return new SolidBrush(m_Colors[index]);
+            // The eight colours are spread over however many circles there are.
+            return new SolidBrush(m_Colors[index * m_Colors.Count / NumberOfCircles]);
 		}
 
 
@@ -99,7 +100,8 @@ namespace CalriVio.IDEControls
             float x = Radius*(float)Math.Cos(a);
             float y = Radius*(float)Math.Sin(a);
             g.TranslateTransform(-x, -y);
-            g.FillEllipse(Brush(step), -CircleRadius, -CircleRadius, 2 * CircleRadius, 2 * CircleRadius);
+            using (Brush brush = Brush(step))
+                g.FillEllipse(brush, -CircleRadius, -CircleRadius, 2 * CircleRadius, 2 * CircleRadius);
             g.TranslateTransform(x, y);
         }
     }

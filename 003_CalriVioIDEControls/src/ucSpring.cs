@@ -40,6 +40,7 @@ namespace CalriVio.IDEControls
 		protected override void OnResize(EventArgs e)
 		{
 			base.OnResize(e);
+			Circle.Radius = this.Height / 2 - 2 * Circle.CircleRadius;
 		}
 
 		private void OnTimer(object obj)
