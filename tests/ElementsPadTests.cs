@@ -221,6 +221,7 @@ namespace Tests
             Assert.Equal(name, second.Text);
             Assert.Equal(name, m_Library.GetElement(file).ModelName);
             Assert.Equal(folderName, other.Text);
+            Assert.True(m_Library.ElementNameExists(first.Text.ToUpperInvariant()));
         }
 
         [Fact]

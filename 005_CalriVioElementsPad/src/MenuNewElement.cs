@@ -69,8 +69,8 @@ namespace CalriVio.ElementsPad
   {
     public ContextMenuDirNewDir()
     {
-      // The path is the NewElement path, not the NewDir path the attributes register.
-      Path = "CalriVio\\Elements\\ContextMenu\\Dir\\NewElement\\";
+      // The NewDir path that the attributes register; the menu service sets the one it builds.
+      Path = "CalriVio\\Elements\\ContextMenu\\Dir\\NewDir\\";
       Index = 1;
       this.Text = cydeNex.Language.GetString("STR_ADD_DIR"); 
 

@@ -144,13 +144,14 @@ namespace CalriVio.Services {
             return Propose;
         }
         /// <summary>
-        /// Checks existing folder names, not the in-memory list, with case-sensitive comparison.
+        /// Checks existing folder names, not the in-memory list, ignoring case, since a file system
+        /// that ignores it would take the name for the existing folder.
         /// </summary>
         public bool ElementNameExists(string ElementName) {
             DirectoryInfo di = new DirectoryInfo(m_ElementsDir);
             DirectoryInfo[] dis = di.GetDirectories();
             foreach (DirectoryInfo Dir in dis) {
-                if (Dir.Name == ElementName) {
+                if (string.Equals(Dir.Name, ElementName, StringComparison.OrdinalIgnoreCase)) {
                     return true;
                 }
             }

@@ -75,12 +75,11 @@ namespace CalriVio.Services {
         internal delegate void SetMessageDelegate(string msg);
         /// <summary>
         /// Reading Handle forces the strip's window handle to exist, which Invoke needs; the
-        /// refresh is then marshalled to the strip's UI thread.
+        /// text and the refresh are then marshalled to the strip's UI thread.
         /// </summary>
         private void SetMessageInvoke(string msg) {
-            lbl.Text = msg;
             Console.WriteLine(m_StatusStrip.Handle);
-            m_StatusStrip.Invoke(new MethodInvoker(m_StatusStrip.Refresh));
+            m_StatusStrip.Invoke(new MethodInvoker(delegate { lbl.Text = msg; m_StatusStrip.Refresh(); }));
         }
 
     }

@@ -55,6 +55,13 @@ namespace CalriVio.Services.Toolbar {
                 Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
         }
 
+        protected override void Dispose(bool disposing) {
+            if (m_Command != null) {
+                m_Command.PropertyChanged -= new EventHandler(m_Command_PropertyChanged);
+            }
+            base.Dispose(disposing);
+        }
+
         public IToolbarCheckBox Command {
             get {
                 return m_Command;
