@@ -301,6 +301,7 @@ namespace Tests
             Player player = (Player)Field(video, "m_Player");
             IMediaPosition position = (IMediaPosition)Field(player, "m_FG");
             Assert.True(player.IsLoaded);
+            Assert.True(player.IsPlaying);
             Assert.Equal(2.0, player.Duration, 3);
             Assert.True(player.Mute);
             Assert.Equal(0.9, position.StopTime, 3);

@@ -92,6 +92,7 @@ namespace CalriVio.VideoPlayer{
 
 			IMediaControl M = (IMediaControl)m_FG;
 			M.Run();
+			m_Playing = true;
 		}
 
 		public void Pause(){
@@ -101,6 +102,7 @@ namespace CalriVio.VideoPlayer{
 
 			IMediaControl M = (IMediaControl)m_FG;
 			M.Pause();
+			m_Playing = false;
 		}
 
 		public void Stop(){
@@ -110,6 +112,7 @@ namespace CalriVio.VideoPlayer{
 
 			IMediaControl M = (IMediaControl)m_FG;
 			M.Stop();
+			m_Playing = false;
 		}
 
 		public void Seek(double Time){
@@ -143,20 +146,30 @@ namespace CalriVio.VideoPlayer{
 				else{
 					IBasicAudio Audio = (IBasicAudio)m_FG;
 					// Volume is in hundredths of a decibel, so -10000 (-100 dB) is treated as
-					// silent and 0 as full volume.
-					if(Audio.Volume != -10000)
-						return false;
-					else
+					// silent and 0 as full volume. A file without sound has no volume: it is silent.
+					try{
+						if(Audio.Volume != -10000)
+							return false;
+						else
+							return true;
+					}
+					catch(COMException){
 						return true;
+					}
 				}
 			}
 			set{
 				if(IsLoaded){
 					IBasicAudio Audio = (IBasicAudio)m_FG;
-					if(value == true && Audio != null)
-						Audio.Volume = -10000;
-					else if(Audio != null)
-						Audio.Volume = 0;
+					try{
+						if(value == true && Audio != null)
+							Audio.Volume = -10000;
+						else if(Audio != null)
+							Audio.Volume = 0;
+					}
+					catch(COMException){
+						// A file without sound has no volume to set.
+					}
 				}
 				else
 					return;
