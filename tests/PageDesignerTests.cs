@@ -150,8 +150,12 @@ namespace Tests
             Assert.Equal(Text("STR_NEW_PAGE"), start.WorkspaceWindow.Title);
 
             IPageDesigner designer = NewPage();
+            bool titled = false, closing = false;
+            designer.WorkspaceWindow.TitleChanged += delegate { titled = true; };
+            designer.WorkspaceWindow.WindowClosing += delegate { closing = true; };
             designer.InsertElement(Picture());
             Assert.Equal(Text("STR_NEW_PAGE") + "*", designer.WorkspaceWindow.Title);
+            Assert.True(titled);
             string file = Path.Combine(Dirs.New(), "Promo.ispg");
             using (Answer("Save As", "Save", file))
                 Click(Button("STR_SAVE"));
@@ -169,6 +173,7 @@ namespace Tests
             designer.InsertElement(Make("ucText"));
             using (Answer(Text("STR_CALRIVIO_WARNING"), "No"))
                 designer.WorkspaceWindow.CloseWindow(false);
+            Assert.True(closing);
             Assert.DoesNotContain(designer, m_Designer.Workspace.WindowContents.Cast<IWindowContent>());
 
             using (Answer("Open", "Open", file))

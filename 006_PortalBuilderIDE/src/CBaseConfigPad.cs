@@ -38,7 +38,8 @@ namespace PortalBuilder.IDE
 		{
 			if ( !this.IsDisposed ) 
 			{
-				base.Dispose();
+				// On the finalizer thread only unmanaged state may be released.
+				base.Dispose(false);
 			}
 		}
 		#endregion

@@ -104,7 +104,9 @@ namespace PortalBuilder.IDE
                     if (node.ConfigPath == path)
                         return node;
 
-                     return FindNodeByPath(path, node.Nodes);
+                     ConfigNode found = FindNodeByPath(path, node.Nodes);
+                     if (found != null)
+                         return found;
                 }
             }
             return null;

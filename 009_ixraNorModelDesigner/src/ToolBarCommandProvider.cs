@@ -102,13 +102,18 @@ namespace ixraNor.ModelDesigner
 				}
 
 				// Undo and Redo are enabled from the manager only if the content is also an
-				// IUndoRedoManager; otherwise they keep their previous state.
+				// IUndoRedoManager; otherwise there is nothing to undo or redo.
 				if (tmp is IUndoRedoManager)
 				{
 					m_UndoRedoManager = tmp as IUndoRedoManager;
 					m_Commands[7].IsEnabled = m_UndoRedoManager.Manager.AllowUndo;
 					m_Commands[8].IsEnabled = m_UndoRedoManager.Manager.AllowRedo;
 					m_UndoRedoManager.Manager.UndoRedoChange += Manager_UndoRedoChange;
+				}
+				else
+				{
+					m_Commands[7].IsEnabled = false;
+					m_Commands[8].IsEnabled = false;
 				}
 
 				if (tmp is IPropertyGridObject)

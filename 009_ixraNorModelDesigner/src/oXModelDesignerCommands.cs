@@ -218,8 +218,8 @@ namespace ixraNor.ModelDesigner
 					}
 				}
 			}
-			// The saved message is shown even when one of the saves failed.
-			StatusBar.SetMessage("STR_ITEMS_SAVED");
+			// As for a single save, a failure resets the status to ready.
+			StatusBar.SetMessage(ret ? "STR_ITEMS_SAVED" : "STR_READY");
 			return ret;
 		}
 	}

@@ -24,6 +24,10 @@ namespace obleRix.PropertyGridPad
 			{
 				components.Dispose();
 			}
+			if (disposing && m_IsInitialize)
+			{
+				PortalBuilder.IDE.oXWorkSpace.WorkSpace.ActivWindowChanged -= new EventHandler(WorkSpace_ActivWindowChanged);
+			}
 			base.Dispose(disposing);
 		}
 

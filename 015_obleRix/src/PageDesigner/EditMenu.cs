@@ -22,17 +22,13 @@ namespace PageDesigner
         }
 
         /// <summary>
-        /// Enabled only while the active window is a model designer with a selected element; once
-        /// m_Owner is set the menu stays enabled on later popups.
+        /// Enabled only while the active window is a model designer with a selected element, as
+        /// found on each popup.
         /// </summary>
         public override void OnParentPopup()
         {
             base.OnParentPopup();
-            if (m_Owner != null)
-            {
-                IsEnabled = true;
-                return;
-            }
+            m_Owner = null;
             IModelDesigner modelDesigner = null;
             if (oXWorkSpace.WorkSpace.ActivWindow != null && oXWorkSpace.WorkSpace.ActivWindow.WindowContent is IModelDesigner)
             {
@@ -44,6 +40,7 @@ namespace PageDesigner
                     IsEnabled = false;
                     return;
                 }
+                IsEnabled = true;
             }
             else
             {

@@ -163,9 +163,10 @@ namespace obleRix.Workspace
                 foreach (IWindowContent view in views)
                 {
                     workspaceWindow = view.WorkspaceWindow;
-                    // Every view must have a window here. An exception is shown and stops the
-                    // remaining closes.
-                    workspaceWindow.CloseWindow(false);
+                    // A view shown without a window has none to close. An exception is shown and
+                    // stops the remaining closes.
+                    if (workspaceWindow != null)
+                        workspaceWindow.CloseWindow(false);
                 }
             }
             catch (Exception e)
@@ -257,7 +258,8 @@ namespace obleRix.Workspace
 		public bool Exit()
 		{
 			Close();
-			return true;
+			// A window that refuses to close keeps the workspace open.
+			return IsDisposed;
 		}
 	
 		public void PrepareToShow()

@@ -50,6 +50,7 @@ namespace obleRix.Workspace
             {
                 TabText = m_Title;
             }
+            OnTitleChanged(EventArgs.Empty);
         }
         #region Dispose
         /// <summary>
@@ -110,6 +111,7 @@ namespace obleRix.Workspace
                 // m_Title keeps the clean title that the dirty handler appends the asterisk to.
                 m_Title = value;
                 TabText = m_Title;
+                OnTitleChanged(EventArgs.Empty);
             }
         }
 
@@ -135,11 +137,17 @@ namespace obleRix.Workspace
             }
         }
         /// <summary>
-        /// Records the outcome so CloseWindow can report whether Close actually closed the tab.
+        /// WindowClosing's handlers may cancel first, then the content is asked; the Closing
+        /// handlers see the outcome, which is recorded so CloseWindow can report whether Close
+        /// actually closed the tab.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
-            e.Cancel = !OnCloseWindow(false);
+            if (WindowClosing != null)
+                WindowClosing(this, e);
+            if (!e.Cancel)
+                e.Cancel = !OnCloseWindow(false);
+            base.OnClosing(e);
             IsClosed = !e.Cancel;
         }
         protected override void OnClosed(EventArgs e)
