@@ -61,7 +61,13 @@ namespace CalriVio.Server
                 this.SuspendLayout();
                 // An error page left by an earlier failed load goes with the page it stood for.
                 foreach (Control Old in new System.Collections.ArrayList(this.Controls))
-                    if (Old is ucErrorPage) { this.Controls.Remove(Old); Old.Dispose(); }
+                {
+                    if (Old is ucErrorPage)
+                    {
+                        this.Controls.Remove(Old);
+                        Old.Dispose();
+                    }
+                }
                 if (m_CurrentPage != null)
                 {
                     m_CurrentPage.Stop();
