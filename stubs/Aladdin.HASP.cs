@@ -1,6 +1,6 @@
 // Stand-in for the HASP HL key's API (Aladdin.HASP), a device driver's library that is not to be
 // had here. It finds no key: every login answers HaspNotFound, so nothing is licensed through it.
-// Only the members that 008's HASPHLService calls. Compiled into PortalBuilder.exe.
+// Only the members that PortalBuilder's HASPHLService calls. Compiled into PortalBuilder.exe.
 namespace Aladdin.HASP
 {
     internal enum HaspStatus
