@@ -1,5 +1,5 @@
 // Stand-in for DockPanel Suite 1.x (namespace WeifenLuo.WinFormsUI): the dockable form and its
-// handler, with the members 015_obleRix calls. See DockPanel.cs.
+// handler, with the members obleRix.Workspace calls. See DockPanel.cs.
 using System.Windows.Forms;
 
 namespace WeifenLuo.WinFormsUI

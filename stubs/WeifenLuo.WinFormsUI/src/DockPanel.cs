@@ -1,7 +1,7 @@
 // Stand-in for DockPanel Suite 1.x (namespace WeifenLuo.WinFormsUI), written from the calls of
-// 015_obleRix on plain Windows Forms: pads docked left or right and documents in the middle, each
+// obleRix.Workspace on plain Windows Forms: pads docked left or right and documents in the middle, each
 // area a row of tabs; hide and show; the active document and content events; the layout written
-// by SaveAsXml and read back by LoadFromXml. Only the members 015 uses.
+// by SaveAsXml and read back by LoadFromXml. Only the members obleRix.Workspace uses.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
