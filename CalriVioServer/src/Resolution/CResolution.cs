@@ -25,7 +25,7 @@ namespace Resolution
         /// <param name="iHeight">Desired Height</param>
         public CResolution(int iWidth, int iHeight)
         {
-            DEVMODE1 dm = new DEVMODE1();
+            DEVMODE dm = new DEVMODE();
             dm.dmDeviceName = new String(new char[32]);
             dm.dmFormName = new String(new char[32]);
             // The API reads dmSize to know which structure layout it was given.

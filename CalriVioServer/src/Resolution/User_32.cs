@@ -7,7 +7,7 @@ namespace Resolution
     /// display mode). Windows only: elsewhere the calls throw DllNotFoundException.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
-    internal struct DEVMODE1
+    internal struct DEVMODE
     {
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
         public string dmDeviceName;
@@ -50,9 +50,9 @@ namespace Resolution
     internal class User_32
     {
         [DllImport("user32.dll")]
-        public static extern int EnumDisplaySettings(string deviceName, int modeNum, ref DEVMODE1 devMode);
+        public static extern int EnumDisplaySettings(string deviceName, int modeNum, ref DEVMODE devMode);
 
         [DllImport("user32.dll")]
-        public static extern int ChangeDisplaySettings(ref DEVMODE1 devMode, int flags);
+        public static extern int ChangeDisplaySettings(ref DEVMODE devMode, int flags);
     }
 }
