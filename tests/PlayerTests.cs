@@ -145,7 +145,7 @@ namespace Tests
             CCalriVioEngine engine = Start();
             MethodInfo change = typeof(CCalriVioEngine).GetMethod("m_ProjectsManager_PresentationChanged", BindingFlags.NonPublic | BindingFlags.Instance);
             Thread[] threads = new[] { "A", "B" }.Select(name => Path.ChangeExtension(Package(name, now, now.AddHours(1), Color.Red), ".ispg"))
-                .Select(file => new Thread(() => change.Invoke(engine, new object[] { null, new ProjectsManagerEventArgs2(file) }))).ToArray();
+                .Select(file => new Thread(() => change.Invoke(engine, new object[] { null, new ProjectsManagerEventArgs(file) }))).ToArray();
             foreach (Thread thread in threads)
                 thread.Start();
             foreach (Thread thread in threads)

@@ -118,7 +118,7 @@ namespace CalriVio.Server
         /// Raised from timer, queue and start-up threads. An empty FileName clears the screen
         /// without loading anything new.
         /// </summary>
-        private void m_ProjectsManager_PresentationChanged(object sender, ProjectsManagerEventArgs2 args)
+        private void m_ProjectsManager_PresentationChanged(object sender, ProjectsManagerEventArgs args)
         {
             try
             {

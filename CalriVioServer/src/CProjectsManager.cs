@@ -211,7 +211,7 @@ namespace CalriVio.Server
                         if (m_CurrentPageData == null)
                         {
                             if (PresentationChanged != null)
-                                PresentationChanged(this, new ProjectsManagerEventArgs2(Page.ModelFileName));
+                                PresentationChanged(this, new ProjectsManagerEventArgs(Page.ModelFileName));
                             m_CurrentPageData = NewPage;
                         }
                     }
@@ -406,7 +406,7 @@ namespace CalriVio.Server
                     System.Threading.Thread.Sleep(5000);
 
                     if (PresentationChanged != null)
-                        PresentationChanged(this, new ProjectsManagerEventArgs2(m_CurrentPageData.FileName));
+                        PresentationChanged(this, new ProjectsManagerEventArgs(m_CurrentPageData.FileName));
                 }
                 #endregion
             }
@@ -470,7 +470,7 @@ namespace CalriVio.Server
                     if (m_CurrentPageData != null)
                         if (PresentationChanged != null)
                         {
-                            PresentationChanged(this, new ProjectsManagerEventArgs2(m_CurrentPageData.FileName));
+                            PresentationChanged(this, new ProjectsManagerEventArgs(m_CurrentPageData.FileName));
                         }
                 }
 
@@ -505,7 +505,7 @@ namespace CalriVio.Server
                 if (Directory.Exists(m_WorkingFolder))
                     Directory.Delete(m_WorkingFolder, true);
                 if (PresentationChanged != null)
-                    PresentationChanged(this, new ProjectsManagerEventArgs2(string.Empty));
+                    PresentationChanged(this, new ProjectsManagerEventArgs(string.Empty));
                 OnStart();
             }
             catch (Exception E)
@@ -590,7 +590,7 @@ namespace CalriVio.Server
 
 
     }
-    public class ProjectsManagerEventArgs2 : EventArgs
+    public class ProjectsManagerEventArgs : EventArgs
     {
         #region Private Fields
         private string m_FileName;
@@ -606,7 +606,7 @@ namespace CalriVio.Server
         }
         #endregion
         #region Constructors
-        public ProjectsManagerEventArgs2(string FileName)
+        public ProjectsManagerEventArgs(string FileName)
         {
             m_FileName = FileName;
         }
