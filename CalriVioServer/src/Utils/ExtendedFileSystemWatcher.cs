@@ -100,7 +100,7 @@ namespace CalriVio.Server.Utils
         #endregion
 
         #region Event handlers
-        private void CAFSWatcher_Created(object sender, FileSystemEventArgs e)
+        private void ExtendedFileSystemWatcher_Created(object sender, FileSystemEventArgs e)
         {
             // Created paths are queued so that waiting for a long copy never blocks the watcher's
             // own event thread.
@@ -121,7 +121,7 @@ namespace CalriVio.Server.Utils
         {
             m_Que.OnQue += new QueuerEventHandler(m_Que_OnQue);
             m_Que.Start();
-            Created += new FileSystemEventHandler(CAFSWatcher_Created);
+            Created += new FileSystemEventHandler(ExtendedFileSystemWatcher_Created);
         }
         /// <summary>
         /// Polls every 20 ms until the file opens. On timeout, disposal or error no event is raised.
