@@ -44,8 +44,8 @@ namespace CalriVio.Server
 
         #region Constructors
 
-        int tempHeight;
-        int tempWidth;
+        int m_StartHeight;
+        int m_StartWidth;
 
         /// <summary>
         /// The starting resolution is saved so Close can put it back.
@@ -53,8 +53,8 @@ namespace CalriVio.Server
         public CProjectsManager()
         {
             Screen CurrentScreen = Screen.PrimaryScreen;
-            tempHeight = CurrentScreen.Bounds.Height;
-            tempWidth = CurrentScreen.Bounds.Width;
+            m_StartHeight = CurrentScreen.Bounds.Height;
+            m_StartWidth = CurrentScreen.Bounds.Width;
         }
         #endregion
 
@@ -88,7 +88,7 @@ namespace CalriVio.Server
                 if (m_Config.ChangeResolution)
                 {
                     // The constructor alone applies the resolution, so the instance is not kept.
-                    Resolution.CResolution Res = new Resolution.CResolution(m_Config.HorisontalRes, m_Config.VerticalRes);
+                    new CResolution(m_Config.HorisontalRes, m_Config.VerticalRes);
                 }
                 #endregion
 
@@ -172,7 +172,7 @@ namespace CalriVio.Server
 
                 if (m_Config.ChangeResolution)
                 {
-                    CResolution res = new CResolution(tempWidth, tempHeight);
+                    new CResolution(m_StartWidth, m_StartHeight);
                 }
             }
             catch (Exception E)

@@ -72,8 +72,7 @@ namespace CalriVio.Server
                 {
                     m_CurrentPage.Stop();
                     this.Controls.Remove(m_CurrentPage as Control);
-                    Control C = m_CurrentPage as Control;
-                    C.Dispose();
+                    (m_CurrentPage as Control).Dispose();
                     // Forces a collection so the old page's resources are released before the new
                     // page loads.
                     GC.Collect();
