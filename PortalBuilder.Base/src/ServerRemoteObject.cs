@@ -113,8 +113,7 @@ namespace PortalBuilder.Base
                 IChannel NewChannal = null;
                 if (Protocol.ToUpper() == "TCP")
                 {
-                    TcpServerChannel tcpChannal = new TcpServerChannel(ChannelName, m_Port, provider);
-                    NewChannal = tcpChannal;
+                    NewChannal = new TcpServerChannel(ChannelName, m_Port, provider);
                 }
                 else if (Protocol.ToUpper() == "HTTP")
                 {

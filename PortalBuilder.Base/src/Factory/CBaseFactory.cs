@@ -63,7 +63,7 @@ namespace PortalBuilder.Base.Factory
         {
             // attempt to get the builder assicitaed with the given type
             TBuilder builder = default(TBuilder);
-            bool ret = m_Buiders.TryGetValue(type, out builder);
+            m_Buiders.TryGetValue(type, out builder);
             return builder;
         }
 

@@ -155,8 +155,7 @@ namespace PortalBuilder.Base.Undo
 		
 		protected bool IsUndoableProperty(object obj, string property)
 		{
-			bool val = Attribute.IsDefined(obj.GetType().GetProperty(property), typeof(NotUndoablePropertyAttribute));
-			return !val;
+			return !Attribute.IsDefined(obj.GetType().GetProperty(property), typeof(NotUndoablePropertyAttribute));
 		}
 
 
