@@ -68,7 +68,7 @@ namespace PortalBuilder.Base.Baseservices
 			// then returns IDs unchanged.
 			m_LangStrigs.Clear();
 
-			m_Language = (Language)languageManager.GetLanguage(langName);
+			m_Language = languageManager.GetLanguage(langName);
 			if (m_Language != null)
 			{
 				m_LangStrigs = languageManager.GetLangStrings(m_Language);

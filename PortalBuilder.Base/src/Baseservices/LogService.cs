@@ -142,8 +142,7 @@ namespace PortalBuilder.Base.Baseservices
         {
             try
             { 
-                ILogMessage logMsg = queueObj as ILogMessage;
-                if (logMsg != null)
+                if (queueObj != null)
                 {
                     // The list is enumerated inside the lock, so a provider added meanwhile waits.
                     lock (m_LogProviders)
@@ -152,7 +151,7 @@ namespace PortalBuilder.Base.Baseservices
                         {
                             try
                             {
-                                logProvider.Add(logMsg);
+                                logProvider.Add(queueObj);
                             }
                             catch { }
                         }
