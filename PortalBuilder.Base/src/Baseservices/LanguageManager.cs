@@ -142,23 +142,23 @@ namespace PortalBuilder.Base.Baseservices
 			XmlDocument dom = new XmlDocument();
 			dom.XmlResolver = null;
 			dom.Load(langStringsFile);
-			XmlElement __element = FindStringElement(dom, stringID);
+			XmlElement stringElement = FindStringElement(dom, stringID);
 
-			if (__element != null)
+			if (stringElement != null)
 			{
-				__element.InnerText = stringValue;
+				stringElement.InnerText = stringValue;
 			}
 			else
 			{
-				__element = dom.CreateElement("string");
-				__element.SetAttribute("ID", stringID);
-				__element.InnerText = stringValue;
+				stringElement = dom.CreateElement("string");
+				stringElement.SetAttribute("ID", stringID);
+				stringElement.InnerText = stringValue;
 				// New entries go only under the top-level "strings" element.
 				foreach (XmlNode n in dom.ChildNodes)
 				{
 					if (n.NodeType == XmlNodeType.Element && n.Name == "strings")
 					{
-						n.AppendChild(__element);
+						n.AppendChild(stringElement);
 					}
 				}
 			}
@@ -195,22 +195,22 @@ namespace PortalBuilder.Base.Baseservices
 				// A null or empty value is stored as the ID itself, matching GetString's fallback.
 				if (langStrings[stringID] != null && !string.IsNullOrEmpty((string)langStrings[stringID])) stringValue = (string)langStrings[stringID];
 
-				XmlElement __element = FindStringElement(dom, stringID);
+				XmlElement stringElement = FindStringElement(dom, stringID);
 
-				if (__element != null)
+				if (stringElement != null)
 				{
-					__element.InnerText = stringValue;
+					stringElement.InnerText = stringValue;
 				}
 				else
 				{
-					__element = dom.CreateElement("string");
-					__element.SetAttribute("ID", stringID);
-					__element.InnerText = stringValue;
+					stringElement = dom.CreateElement("string");
+					stringElement.SetAttribute("ID", stringID);
+					stringElement.InnerText = stringValue;
 					foreach (XmlNode n in dom.ChildNodes)
 					{
 						if (n.NodeType == XmlNodeType.Element && n.Name == "strings")
 						{
-							n.AppendChild(__element);
+							n.AppendChild(stringElement);
 						}
 					}
 				}

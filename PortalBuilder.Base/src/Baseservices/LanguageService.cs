@@ -131,17 +131,17 @@ namespace PortalBuilder.Base.Baseservices
 
 			try
 			{
-				IMementoService membersService = null;
+				IMementoService mementoService = null;
 				IServiceHostProvider serviceHost = this;
 				if (serviceHost != null)
 				{
-					membersService = (IMementoService)serviceHost.Services.GetService(typeof(IMementoService));
+					mementoService = (IMementoService)serviceHost.Services.GetService(typeof(IMementoService));
 
 				}
 
 				IMementoState mementoState = null;
-				if (membersService != null)
-					mementoState = membersService.GetMemento("LANGUAGE_MEMENTO");
+				if (mementoService != null)
+					mementoState = mementoService.GetMemento("LANGUAGE_MEMENTO");
 
 				string langName = m_DefaultLangName;
 
