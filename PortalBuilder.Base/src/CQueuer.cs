@@ -163,11 +163,11 @@ namespace PortalBuilder.Base
 					if (index == 0)
 						break;
 
-					bool bConti = false;
+					bool drained = false;
 					// An auto-reset event can merge several Sets into one wake-up, so each wake
 					// drains the queue until Dequeue throws on empty. An exception from a handler
 					// drops only its own item; the drain goes on with the rest.
-					while (!bConti)
+					while (!drained)
 					{
 						try
 						{
@@ -185,11 +185,11 @@ namespace PortalBuilder.Base
 						catch (InvalidOperationException er)
 						{
 							// Dequeue throws this on an empty queue; a handler's own one does not end the drain.
-							bConti = m_Queue == null || m_Queue.Count == 0;
+							drained = m_Queue == null || m_Queue.Count == 0;
 						}
 						catch (Exception ex)
 						{
-							bConti = m_Queue == null;
+							drained = m_Queue == null;
 						}
 					}
 				}
