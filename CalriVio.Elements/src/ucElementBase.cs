@@ -642,17 +642,17 @@ namespace CalriVio.Elements
 			OnControlDelete +=new EventHandler( ucElementBase_OnControlDelete );
 
 			PropertyInfo [] infos = typeof(IInfoElement).GetProperties();
-			foreach (PropertyInfo info2 in infos)
+			foreach (PropertyInfo property in infos)
 			{  
-				if (info2.Name != "LayoutControl" && info2.Name != "LayoutIcon" && info2.Name != "Zoom")
+				if (property.Name != "LayoutControl" && property.Name != "LayoutIcon" && property.Name != "Zoom")
 				{
 					try
 					{
-                        object value2 = info.GetValue(info2.Name,info2.PropertyType);                        
-						if (value2 !=null )
+                        object value = info.GetValue(property.Name,property.PropertyType);                        
+						if (value !=null )
 						{
-							if (info2.CanWrite)
-								info2.SetValue(this,value2,null);
+							if (property.CanWrite)
+								property.SetValue(this,value,null);
 						}
 					}
 					catch ( SerializationException ex){}
@@ -660,17 +660,17 @@ namespace CalriVio.Elements
 			}
 
 			infos = typeof(IInfoBaseModel).GetProperties();
-			foreach (PropertyInfo info2 in infos)
+			foreach (PropertyInfo property in infos)
 			{  
-				if (info2.Name != "ModelFileName")
+				if (property.Name != "ModelFileName")
 				{
 					try
 					{
-						object value2 = info.GetValue(info2.Name,info2.PropertyType);                        
-						if (value2 !=null)
+						object value = info.GetValue(property.Name,property.PropertyType);                        
+						if (value !=null)
 						{
-							if (info2.CanWrite)
-								info2.SetValue(this,value2,null);
+							if (property.CanWrite)
+								property.SetValue(this,value,null);
 						}
 					}
 					catch ( SerializationException ex){}
@@ -1128,21 +1128,21 @@ namespace CalriVio.Elements
 		{
 			PropertyInfo [] infos = typeof(IInfoBaseModel).GetProperties();
 			Type SourceType = this.GetType();
-			foreach (PropertyInfo info2 in infos)
+			foreach (PropertyInfo property in infos)
 			{  
-				if (info2.Name != "ModelFileName")
+				if (property.Name != "ModelFileName")
 				{
-					object value = SourceType.GetProperty(info2.Name).GetValue(this,null);
-					info.AddValue(info2.Name,value);
+					object value = SourceType.GetProperty(property.Name).GetValue(this,null);
+					info.AddValue(property.Name,value);
 				}
 			}
 			infos = typeof(IInfoElement).GetProperties();
-			foreach (PropertyInfo info2 in infos)
+			foreach (PropertyInfo property in infos)
 			{
-				if (info2.Name != "LayoutControl" && info2.Name != "LayoutIcon")
+				if (property.Name != "LayoutControl" && property.Name != "LayoutIcon")
 				{
-					object value = SourceType.GetProperty(info2.Name).GetValue(this,null);
-					info.AddValue(info2.Name,value);
+					object value = SourceType.GetProperty(property.Name).GetValue(this,null);
+					info.AddValue(property.Name,value);
 				}
 			}
 		}
