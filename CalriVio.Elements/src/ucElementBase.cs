@@ -878,37 +878,36 @@ namespace CalriVio.Elements
 			}
 			else
 			{
-				int width = 0;
-				int factor1 = 1;
+				int radius = 0;
+				int inset = 1;
 				Rectangle Rect = base.ClientRectangle;
 				switch (base.BorderStyle)
 				{
 					case System.Windows.Forms.BorderStyle.FixedSingle:
 						if (BorderWidth > 1)
-							factor1 = BorderWidth/2;
-						width = AdjustedCurve;
+							inset = BorderWidth/2;
+						radius = AdjustedCurve;
 						break;
 					case System.Windows.Forms.BorderStyle.None:
-						width = AdjustedCurve;
+						radius = AdjustedCurve;
 						if (BorderWidth > 1)
-							factor1 = BorderWidth/2;
+							inset = BorderWidth/2;
 						break;
 				}
-				if (width == 0)
+				if (radius == 0)
 				{
-					Rect.Inflate(-factor1,-factor1);
+					Rect.Inflate(-inset,-inset);
 					graphicsPath.AddRectangle(Rect);
 				}
 				else
 				{
-					int num5 = (Rect.Width-1)-factor1;
-					int num6 = (Rect.Height-1)-factor1;
-					int num4 = 1;
-					num4 = width * 2;
-					graphicsPath.AddArc(num5-num4, factor1, num4, num4, 270f, 90f);
-					graphicsPath.AddArc(num5-num4, num6-num4, num4, num4, 0f, 90f);
-					graphicsPath.AddArc(factor1, num6-num4, num4, num4, 90f, 90f);
-					graphicsPath.AddArc(factor1, factor1, num4, num4, 180f, 90f);
+					int right = (Rect.Width-1)-inset;
+					int bottom = (Rect.Height-1)-inset;
+					int diameter = radius * 2;
+					graphicsPath.AddArc(right-diameter, inset, diameter, diameter, 270f, 90f);
+					graphicsPath.AddArc(right-diameter, bottom-diameter, diameter, diameter, 0f, 90f);
+					graphicsPath.AddArc(inset, bottom-diameter, diameter, diameter, 90f, 90f);
+					graphicsPath.AddArc(inset, inset, diameter, diameter, 180f, 90f);
 					graphicsPath.CloseFigure();
 					if (base.Region != null)
 						base.Region.Dispose();
