@@ -116,9 +116,7 @@ namespace CalriVio.Elements
 			Stream stream = new FileStream(FileName,FileMode.Create,FileAccess.Write,FileShare.None);
 			try
 			{
-				IInfoElement info = new CInfoElement();
-				info = this;
-				formatter.Serialize(stream,info);
+				formatter.Serialize(stream,this);
 				ModelFileName = FileName;
 			}
 			finally
@@ -1108,8 +1106,7 @@ namespace CalriVio.Elements
 				{
 					if (Curvature>base.ClientRectangle.Width/2)
 					{
-						Rectangle Rect = this.ClientRectangle;
-						curve = Rect.Width/2;
+						curve = this.ClientRectangle.Width/2;
 					}
 					else
 						curve = Curvature;
