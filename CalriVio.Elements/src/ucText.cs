@@ -332,7 +332,7 @@ namespace CalriVio.Elements
 			base.Start ();
 			//Initialize animation
 			//This avoids heavy processor use in the preferences window designer.			
-			if ((((int)Effect) != 0) && (ElementText != string.Empty))
+			if ((Effect != TextEffectEnum.None) && (ElementText != string.Empty))
 			{
 				// Position must be set before the timer starts, or the first tick moves from a
 				// stale spot.
@@ -453,23 +453,23 @@ namespace CalriVio.Elements
             // swallowed so that a failing tick cannot stop the animation.
             try
             {
-                double intervalSeconds;
+                double intervalMilliseconds;
                 double pixelStep;
 				// Checked before measuring because empty text gives nothing to move and no
 				// animation was started for it.
 				if (ElementText == string.Empty)
 			        return;
 				//Adjust the text scroll speed
-				intervalSeconds = m_Timer.Interval;
+				intervalMilliseconds = m_Timer.Interval;
 				// Step per tick is (travel distance / EffectDuration) * tick seconds, rounded up,
 				// so one full pass takes roughly EffectDuration seconds. Example: width 400, text
 				// 100, duration 20, interval 95 ms gives ceil(25 * 0.095) = 3 pixels. Rounding up
 				// keeps the step at least 1 pixel, so the text never stalls. An EffectDuration of
 				// 0 gives an infinite step, and Convert.ToInt32 then throws into the catch below.
-				pixelStep = Math.Ceiling(((double)(m_Size.Width + GetTextWidth() ) / EffectDuration) * (intervalSeconds /1000.0));
+				pixelStep = Math.Ceiling(((double)(m_Size.Width + GetTextWidth() ) / EffectDuration) * (intervalMilliseconds /1000.0));
                 // Vertical step, computed the same way from the height plus the text height, so
                 // vertical passes also take about EffectDuration seconds.
-                double pixelStepY = Math.Ceiling(((double)(m_Size.Height + GetTextHeight() ) / EffectDuration) * (intervalSeconds /1000.0));
+                double pixelStepY = Math.Ceiling(((double)(m_Size.Height + GetTextHeight() ) / EffectDuration) * (intervalMilliseconds /1000.0));
                 switch (m_TextEffect)
                 {
                     case TextEffectEnum.Scroll:
