@@ -303,15 +303,15 @@ namespace CalriVio.Elements
                     if (this.ImagePaths[i] != string.Empty)
                     {
                         string imagesDir = Path.Combine(ModelDirectory, "Data");
-                        string destFilePath = Path.Combine(imagesDir, this.ImagePaths[i]);
+                        string sourceFilePath = Path.Combine(imagesDir, this.ImagePaths[i]);
 
-                        if (File.Exists(destFilePath))
+                        if (File.Exists(sourceFilePath))
                         {
-                            string destFilePath2 = Path.Combine(DestDir, this.ImagePaths[i]);
-                            destFilePath2 = GetIfFileNameExists(destFilePath2);
+                            string destFilePath = Path.Combine(DestDir, this.ImagePaths[i]);
+                            destFilePath = GetIfFileNameExists(destFilePath);
 
-                            destPath.Add(destFilePath2);
-                            sourcePath.Add(destFilePath);
+                            destPath.Add(destFilePath);
+                            sourcePath.Add(sourceFilePath);
                             destIndex.Add(i);
                         }
                     }
@@ -357,11 +357,11 @@ namespace CalriVio.Elements
                     if (this.ImagePaths[i] != string.Empty)
                     {
                         string imagesDir = Path.Combine(ModelDirectory, "Data");
-                        string destFilePath = Path.Combine(imagesDir, this.ImagePaths[i]);
+                        string imageFilePath = Path.Combine(imagesDir, this.ImagePaths[i]);
 
-                        if (File.Exists(destFilePath))
+                        if (File.Exists(imageFilePath))
                         {
-                            File.Delete(destFilePath);
+                            File.Delete(imageFilePath);
                         }
                     }
                 }
@@ -517,14 +517,14 @@ namespace CalriVio.Elements
             if (!Directory.Exists(imagesDir))
                 return;
 
-            string destFilePath = Path.Combine(imagesDir, ImagePath);
-            if (File.Exists(destFilePath))
+            string imageFilePath = Path.Combine(imagesDir, ImagePath);
+            if (File.Exists(imageFilePath))
             {
                 Image image;
                 // Each image is scaled to the client size plus the border width. Example: a 200 x
                 // 150 client area with BorderWidth 2 gives a 202 x 152 bitmap. The file's own
                 // image is released at once, so the file is not held open.
-                using (Image fileImage = Image.FromFile(destFilePath))
+                using (Image fileImage = Image.FromFile(imageFilePath))
                     image = ResizeBitmap((Bitmap)fileImage, ClientRectangle.Width + this.BorderWidth, ClientRectangle.Height + this.BorderWidth);
                 m_Images.Add(image);
 
