@@ -291,8 +291,8 @@ namespace CalriVio.Elements
     /// </summary>
     public override object Clone()
     {
-      ucRSS ucWebPage = new ucRSS();
-      CloneBase(ucWebPage);
+      ucRSS clone = new ucRSS();
+      CloneBase(clone);
 
       PropertyInfo[] properties = typeof(IInfoRSS).GetProperties();
       foreach (PropertyInfo p in properties)
@@ -302,14 +302,14 @@ namespace CalriVio.Elements
           object value = p.GetValue(this, null);
           if ((value != null) && (p.CanWrite))
           {
-            p.SetValue(ucWebPage, value, null);
+            p.SetValue(clone, value, null);
           }
         }
         catch (Exception)
         {
         }
       }
-      return ucWebPage;
+      return clone;
     }
 
     public override void Start()
