@@ -508,15 +508,15 @@ namespace CalriVio.Elements
                         // This gives pixels per second of duration. For example, a body 3000 px
                         // high with a 30 s duration gives 100 per second, so after 5 ticks (5000
                         // ms) the page is at 500 px. The horizontal position is kept.
-                        double ppms = (double)webBrowser1.Document.Body.ScrollRectangle.Height / (double)this.ScrollDuration;
-                        webBrowser1.Document.Window.ScrollTo(webBrowser1.Document.Body.ScrollLeft, (int)(ppms * ((double)this.m_ScrollElapsedTime / 1000)));
+                        double pixelsPerSecond = (double)webBrowser1.Document.Body.ScrollRectangle.Height / (double)this.ScrollDuration;
+                        webBrowser1.Document.Window.ScrollTo(webBrowser1.Document.Body.ScrollLeft, (int)(pixelsPerSecond * ((double)this.m_ScrollElapsedTime / 1000)));
                     }
                     else if (this.ScrollType == ScrollTypeEnum.Right)
                     {
                         // This works the same way across the width, and the vertical position is
                         // kept.
-                        double ppms = (double)webBrowser1.Document.Body.ScrollRectangle.Width / (double)this.ScrollDuration;
-                        webBrowser1.Document.Window.ScrollTo((int)(ppms * ((double)this.m_ScrollElapsedTime / 1000)), webBrowser1.Document.Body.ScrollTop);
+                        double pixelsPerSecond = (double)webBrowser1.Document.Body.ScrollRectangle.Width / (double)this.ScrollDuration;
+                        webBrowser1.Document.Window.ScrollTo((int)(pixelsPerSecond * ((double)this.m_ScrollElapsedTime / 1000)), webBrowser1.Document.Body.ScrollTop);
                     }
                     // Elapsed time is measured in milliseconds and the duration in seconds, so
                     // integer division is used to compare them. With a duration of 30, the reset
