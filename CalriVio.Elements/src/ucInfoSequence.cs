@@ -144,8 +144,7 @@ namespace CalriVio.Elements
             {
                 m_CurrentElement = 0;
                 m_ElapsedTime = 0;
-                Control c = m_Elements[m_CurrentElement].Element.LayoutControl;
-                Controls.Add(c);
+                Controls.Add(m_Elements[m_CurrentElement].Element.LayoutControl);
                 m_Elements[m_CurrentElement].Element.Init();
                 m_Elements[m_CurrentElement].Element.Start();
                 timer.Start();
