@@ -19,13 +19,13 @@ namespace CalriVio.Elements
         {
             get
             {
-                CInfoElementDescriptor Builder = new CInfoElementDescriptor();
-                Builder.DisplayName = cydeNex.Language.GetString("STR_ELEMENT_CLOCK");
+                CInfoElementDescriptor descriptor = new CInfoElementDescriptor();
+                descriptor.DisplayName = cydeNex.Language.GetString("STR_ELEMENT_CLOCK");
                 // The element name is the localized display name, so it changes with the UI
                 // language.
-                Builder.ElementName = Builder.DisplayName;
-                Builder.Type = typeof(ucClock).Name;
-                return Builder;
+                descriptor.ElementName = descriptor.DisplayName;
+                descriptor.Type = typeof(ucClock).Name;
+                return descriptor;
             }
         }
 

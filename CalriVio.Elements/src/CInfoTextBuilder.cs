@@ -19,13 +19,13 @@ namespace CalriVio.Elements
         {
             get
             {
-                CInfoElementDescriptor Builder = new CInfoElementDescriptor();
-                Builder.DisplayName = cydeNex.Language.GetString("STR_ELEMENT_TEXT");
+                CInfoElementDescriptor descriptor = new CInfoElementDescriptor();
+                descriptor.DisplayName = cydeNex.Language.GetString("STR_ELEMENT_TEXT");
                 // The element name is the localized display name, so it changes with the UI
                 // language.
-                Builder.ElementName = Builder.DisplayName;
-                Builder.Type = typeof(ucText).Name;
-                return Builder;
+                descriptor.ElementName = descriptor.DisplayName;
+                descriptor.Type = typeof(ucText).Name;
+                return descriptor;
             }
         }
 
