@@ -72,7 +72,7 @@ namespace CalriVio.Elements
                     {
                         // A name clash gets a numbered name, such as "clip 1.mp4", so no existing
                         // file is overwritten.
-                        DestFileName = GetNextImageName(DestFileName);
+                        DestFileName = GetNextFileName(DestFileName);
                     }
 
                     IntPtr ownerHandle = IntPtr.Zero;
@@ -87,7 +87,7 @@ namespace CalriVio.Elements
                         if ((context.Instance as IInfoVideo).VideoPath != string.Empty)
                         {
                             IInfoVideo video = context.Instance as IInfoVideo;
-                            string Dir = System.IO.Path.Combine((video as IInfoBaseModel).ModelDirectory, "Data");
+                            string Dir = System.IO.Path.Combine(video.ModelDirectory, "Data");
                             string SourceFileName = System.IO.Path.Combine(Dir, video.VideoPath);
                             // The path is cleared through the setter before the old file is
                             // deleted. The setter then finds nothing to delete.
@@ -111,7 +111,7 @@ namespace CalriVio.Elements
         }
 
         #region Private Methods
-        private string GetNextImageName(string FileName)
+        private string GetNextFileName(string FileName)
         {
             System.IO.FileInfo info = new System.IO.FileInfo(FileName);
 
