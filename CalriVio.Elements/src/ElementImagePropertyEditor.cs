@@ -107,7 +107,7 @@ namespace CalriVio.Elements
                                 if (((IInfoImage)context.Instance).ImagePath != string.Empty)
                                 {
                                     IInfoImage imageElement = (IInfoImage)context.Instance;
-                                    string existingFile = Path.Combine(((IInfoBaseModel)imageElement).ModelDirectory, "Data", imageElement.ImagePath);
+                                    string existingFile = Path.Combine(imageElement.ModelDirectory, "Data", imageElement.ImagePath);
                                     // The path is cleared before the old file is deleted, so the
                                     // element never points at a removed file. This runs only after
                                     // the new copy has succeeded.
@@ -130,7 +130,7 @@ namespace CalriVio.Elements
                                 if (((IInfoElement)context.Instance).BackgroundImagePath != string.Empty)
                                 {
                                     IInfoElement imageElement = (IInfoElement)context.Instance;
-                                    string existingFile = Path.Combine(((IInfoBaseModel)imageElement).ModelDirectory, "Data", imageElement.BackgroundImagePath);
+                                    string existingFile = Path.Combine(imageElement.ModelDirectory, "Data", imageElement.BackgroundImagePath);
                                     imageElement.BackgroundImagePath = string.Empty;
                                     if (File.Exists(existingFile))
                                     {
