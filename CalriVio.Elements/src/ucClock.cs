@@ -16,7 +16,7 @@ namespace CalriVio.Elements
     {
         private IContainer components = null;
 
-        protected Font m_ElementFont = new Font("Arial", (float)10);
+        protected Font m_ElementFont = new Font("Arial", 10);
         protected Color m_ForeColor = Color.Black;
         protected bool m_ShowDate = true;
         protected bool m_ShowTime = true;

@@ -30,7 +30,7 @@ namespace CalriVio.Services
             // unknown types.
             this.m_ImageList.Images.Add(Properties.Resources.Library_32x32);
             this.m_ImageList.Images.Add(Properties.Resources.Folder_Docs);
-            (this.m_ModelIndexPair).Add(typeof(CustomTreeNode).Name, this.m_ImageList.Images.Count - 1);
+            this.m_ModelIndexPair.Add(typeof(CustomTreeNode).Name, this.m_ImageList.Images.Count - 1);
 
             this.m_ImageList.Images.Add(Properties.Resources.Clock);
             // Keys are the element class names, matching the Type set by the builders, for example
