@@ -185,7 +185,7 @@ namespace CalriVio.Elements
 
         /// <summary>
         /// Reloads the images from disk on every start. The engine is started only when a fixed
-        /// transition is chosen or, with No_Effect, when RandomTransition is set. With No_Effect
+        /// transition is chosen or, with None, when RandomTransition is set. With None
         /// and no random choice, the first image stays without animation.
         /// </summary>
         public override void Start()
