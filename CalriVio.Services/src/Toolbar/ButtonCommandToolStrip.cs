@@ -18,7 +18,7 @@ namespace CalriVio.Services.Toolbar {
             DisplayStyle = ToolStripItemDisplayStyle.Image;
             Enabled = command.IsEnabled;
             if (Image == null) {
-                Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+                Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
             }
             ToolTipText = command.ToolTip;
             // Runs the change handler once so the initial name and tooltip are localized and the
@@ -67,7 +67,7 @@ namespace CalriVio.Services.Toolbar {
             ToolTipText = cydeNex.Language.GetString(m_Command.ToolTip);
             // Falls back to the built-in Edit.png so the image-only button is never blank.
             if (Image == null)
-                Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+                Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace CalriVio.Services.Toolbar {
             CheckedChanged += new EventHandler(CheckBoxCommandToolStrip_CheckedChanged);
             DisplayStyle = ToolStripItemDisplayStyle.Image;
             if (Image == null)
-                Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+                Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
         }
         /// <summary>
         /// Ignores changes caused by syncing from the command; for user clicks, copies the state to
@@ -52,7 +52,7 @@ namespace CalriVio.Services.Toolbar {
                 InternalCheck = false;
             }
             if (Image == null)
-                Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+                Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
         }
 
         protected override void Dispose(bool disposing) {

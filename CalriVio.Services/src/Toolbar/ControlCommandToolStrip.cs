@@ -37,7 +37,7 @@ namespace CalriVio.Services.Toolbar {
             Enabled = m_Command.IsEnabled;
             Name = m_Command.Name;
             // Always shows Edit.png; the command's own image is not used here.
-            Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+            Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
             Name = cydeNex.Language.GetString(m_Command.Name);
             ToolTipText = cydeNex.Language.GetString(m_Command.ToolTip);
         }

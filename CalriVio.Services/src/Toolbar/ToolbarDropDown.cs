@@ -20,7 +20,7 @@ namespace CalriVio.Services.Toolbar{
             Image = command.Image;
             command.PropertyChanged += new EventHandler(m_Command_PropertyChanged);
             if (Image == null)
-                Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+                Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
             ToolbarDropDownItem menuItem;
             foreach (IToolBarCommand c in m_Command.Commands) {
                 menuItem = new ToolbarDropDownItem(c, m_Command);
@@ -64,7 +64,7 @@ namespace CalriVio.Services.Toolbar{
                 Image = m_Command.Image;
             }
             if (Image == null)
-                Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+                Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
         }
         public IToolBarCommand ActivCommand {
             get {

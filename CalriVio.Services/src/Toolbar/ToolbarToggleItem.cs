@@ -43,7 +43,7 @@ namespace CalriVio.Services.Toolbar {
             ToolTipText = cydeNex.Language.GetString(m_Command.ToolTip);
             Image = m_Command.ActivCommand != null && m_Command.ActivCommand.Image != null ? m_Command.ActivCommand.Image : m_Command.Image;
             if (Image == null)
-                Image = (System.Drawing.Image)IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
+                Image = IDEHelper.GetImageFromResources("Edit.png", GetType().Assembly);
         }
     }
 }
