@@ -295,16 +295,14 @@ namespace obleRix.PropertyGridPad
 			{
 				if (win.WindowContent is PortalBuilder.IDE.IPropertyGridObject)
 				{
-					PortalBuilder.IDE.IPropertyGridObject pgo = win.WindowContent as PortalBuilder.IDE.IPropertyGridObject;
-					this.PropertyGridObject = pgo;
+					this.PropertyGridObject = win.WindowContent as PortalBuilder.IDE.IPropertyGridObject;
 					// The editor interface wins when the content implements both interfaces.
 					return;
 				}
 				if (win.WindowContent is PortalBuilder.IDE.IModelDesigner)
 				{
-					PortalBuilder.IDE.IModelDesigner pgo = win.WindowContent as PortalBuilder.IDE.IModelDesigner;
 					// The element is shown alone, with no editor attached.
-					this.SelectedObject = pgo.SelectedElement;
+					this.SelectedObject = (win.WindowContent as PortalBuilder.IDE.IModelDesigner).SelectedElement;
 				}
 			}
 		}
