@@ -51,7 +51,7 @@ namespace CalriVio.Model
         }
         public IEnumerator<CInfoElementDuration> GetEnumerator()
         {
-            return (IEnumerator<CInfoElementDuration>)m_List.GetEnumerator();
+            return m_List.GetEnumerator();
         }
         // The GetEnumerator method returns an IEnumerator
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()

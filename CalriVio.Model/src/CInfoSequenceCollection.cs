@@ -42,7 +42,7 @@ namespace CalriVio.Model
 
         public IEnumerator<CInfoSequence> GetEnumerator()
         {
-            return (IEnumerator<CInfoSequence>) m_SequenceList.GetEnumerator();
+            return m_SequenceList.GetEnumerator();
         }
 
         // The GetEnumerator method returns an IEnumerator
