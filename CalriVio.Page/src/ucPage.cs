@@ -472,10 +472,7 @@ namespace CalriVio.Page
 
             try
             {
-                CalriVio.Model.IInfoPage page = new CalriVio.Model.CInfoPage();
-                page = this;
-
-                serializer.Serialize(stream, page);
+                serializer.Serialize(stream, this);
 
                 ModelFileName = FileName;
             }
