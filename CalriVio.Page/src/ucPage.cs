@@ -1068,7 +1068,7 @@ namespace CalriVio.Page
                     if (Element != null)
                     {
                         Element.ModelPosition = this.PointToClient(new Point(e.X, e.Y));
-                        (Element as Control).Parent = (Control)this;
+                        (Element as Control).Parent = this;
 
                         InsertNewElement(Element);
                     }
