@@ -44,8 +44,8 @@ namespace CalriVio.Page
 
                 // The manager's owner must be a ucPage; any other owner gives null here and the
                 // next call throws, which the catch reports.
-                ucPage undoIDE = undoRedoManager.Owner as ucPage;
-                undoIDE.RemoveElement(m_Element);
+                ucPage page = undoRedoManager.Owner as ucPage;
+                page.RemoveElement(m_Element);
 
                 // Moved onto the redo stack only after a successful removal; on an exception the
                 // step is placed on neither stack.
@@ -70,8 +70,8 @@ namespace CalriVio.Page
             {
                 undoRedoManager.RequireUndo = false;
 
-                ucPage undoIDE = undoRedoManager.Owner as ucPage;
-                undoIDE.InsertNewElement(m_Element);
+                ucPage page = undoRedoManager.Owner as ucPage;
+                page.InsertNewElement(m_Element);
 
                 // Returns to the undo stack so that a later undo can remove the element again.
                 undoRedoManager.AddToUndo(this);

@@ -42,8 +42,8 @@ namespace CalriVio.Page
                 // step.
                 undoRedoManager.RequireUndo = false;
 
-                ucPage undoIDE = undoRedoManager.Owner as ucPage;
-                undoIDE.InsertNewElement(m_Element);
+                ucPage page = undoRedoManager.Owner as ucPage;
+                page.InsertNewElement(m_Element);
 
                 // Only reached when the insert succeeded; a failure is shown to the user and this
                 // step is placed on neither stack.
@@ -68,10 +68,10 @@ namespace CalriVio.Page
             {
                 undoRedoManager.RequireUndo = false;
 
-                ucPage undoIDE = undoRedoManager.Owner as ucPage;
-                // Same cast as in Undo: an owner that is not a ucPage makes undoIDE null and this
+                ucPage page = undoRedoManager.Owner as ucPage;
+                // Same cast as in Undo: an owner that is not a ucPage makes page null and this
                 // call throws.
-                undoIDE.RemoveElement(m_Element);
+                page.RemoveElement(m_Element);
 
                 undoRedoManager.AddToUndo(this);
             }
