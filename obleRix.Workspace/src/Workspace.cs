@@ -398,34 +398,34 @@ namespace obleRix.Workspace
             // The value holds the language's display name, which GetLanguageName maps to its Name.
             // If the key exists but the value does not, the result is null, and no language then
             // matches.
-            Microsoft.Win32.RegistryKey hklm = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(REGISTRY_PATH);
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(REGISTRY_PATH);
             try
             {
-                if (hklm != null)
+                if (key != null)
                 {
-                    retval = (string)hklm.GetValue(REG_ENTRY_NAME);
+                    retval = (string)key.GetValue(REG_ENTRY_NAME);
                 }
             }
             catch (Exception) { }
             finally
             {
-                if (hklm != null) hklm.Close();
+                if (key != null) key.Close();
             }
             return retval;
         }
 
         private string GetLanguageName()
         {
-            string pbLangName = GetLanguageDisplayName();
+            string displayName = GetLanguageDisplayName();
             string langName = string.Empty;
 
-            if (pbLangName != string.Empty)
+            if (displayName != string.Empty)
             {
                 // Used without a check whenever a display name was read.
                 PortalBuilder.Base.ILanguageManager langManager = (PortalBuilder.Base.ILanguageManager)CalriVio.Services.ixraNorServices.Services.GetService(typeof(PortalBuilder.Base.ILanguageManager));
                 foreach (PortalBuilder.Base.ILanguage lang in langManager.Languages)
                 {
-                    if (lang.DisplayName == pbLangName)
+                    if (lang.DisplayName == displayName)
                     {
                         langName = lang.Name;
                         break;
