@@ -27,7 +27,7 @@ namespace obleRix.Workspace
     public class PadMenuItem : AbstractMenuCommand
     {
         IPadContent m_PadContent;
-        static int i = 0;
+        static int nextIndex = 0;
 
         public PadMenuItem()
         {
@@ -64,7 +64,7 @@ namespace obleRix.Workspace
         {
             m_PadContent = padContent;
             Path = "PortalBuider\\MainMenu\\View\\" + padContent.PadName + "\\";
-            Index = i++;
+            Index = nextIndex++;
             Text = padContent.PadName;
         }
 
