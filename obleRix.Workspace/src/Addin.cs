@@ -23,8 +23,7 @@ namespace obleRix.Workspace
             // IDE Services
             //
             base.BildItems();
-            obleRix.Workspace.Workspace workSpace = new obleRix.Workspace.Workspace();
-            oXWorkSpace.SetWorkSpace(workSpace);
+            oXWorkSpace.SetWorkSpace(new obleRix.Workspace.Workspace());
 
             oXWorkSpace.AddLayout(new WorkspaceLayoutAttribute("DockingLayout", typeof(WorkspaceLayout)));
             //

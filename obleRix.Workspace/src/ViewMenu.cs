@@ -107,7 +107,7 @@ namespace obleRix.Workspace
             string[] splitedPath = path.Split(new Char[] {'\\'});
             string padName = splitedPath[splitedPath.Length - 2];
             Text = padName;
-            return PortalBuilder.IDE.oXWorkSpace.WorkSpace.GetPadContent(padName); ;
+            return PortalBuilder.IDE.oXWorkSpace.WorkSpace.GetPadContent(padName);
         }
     }
     public class ViewLayoutsMenu : AbstractSubmenuBuilder
@@ -179,8 +179,7 @@ namespace obleRix.Workspace
                 if (layout != null)
                 {
                     // A new layout instance is created on every selection.
-                    IWorkspaceLayout wLayout = oXWorkSpace.Create(layout);
-                    oXWorkSpace.WorkSpace.WorkspaceLayout = wLayout;
+                    oXWorkSpace.WorkSpace.WorkspaceLayout = oXWorkSpace.Create(layout);
                 }
                 return null;
             }

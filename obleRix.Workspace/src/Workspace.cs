@@ -294,8 +294,7 @@ namespace obleRix.Workspace
             }
 			
            // The first registered layout is used, so Layouts must not be empty.
-           IWorkspaceLayout workSpaceLayout  = oXWorkSpace.Create(oXWorkSpace.Layouts[0]);
-            this.WorkspaceLayout = workSpaceLayout;
+            this.WorkspaceLayout = oXWorkSpace.Create(oXWorkSpace.Layouts[0]);
 		    
 		}
 
