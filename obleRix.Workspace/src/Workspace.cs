@@ -63,7 +63,7 @@ namespace obleRix.Workspace
             }
         }
  
-		#region Implementation of ISdiWorkspace
+		#region Implementation of IWorkspace
 
         /// <summary>
         /// Objekt of specific type of workspace window.

@@ -62,7 +62,7 @@ namespace obleRix.Workspace
 			this.ResumeLayout(false);
 		}
 
-		#region Implementation of ISdiWorkspace
+		#region Implementation of IWorkspaceLayout
       
 		public IWorkspaceWindow ActivWindow
 		{
