@@ -149,6 +149,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ConfigPadsTreeShowsTheWorkspacesSettingsPagesAndAFolderChoosesItsFirstPage()
+        {
+            CBaseConfigPad editor = new CBaseConfigPad("Editor", 1);
+            m_Designer.Workspace.AddConfigPad("Config\\General\\Editor\\", editor);
+            m_Designer.Workspace.AddConfigPad("Config\\Top", new CBaseConfigPad("Top", 0));
+            using (Form window = new Form())
+            {
+                ConfigPadsTree tree = new ConfigPadsTree();
+                window.Controls.Add(tree);
+                window.Show();
+                tree.BuildConfigTree(m_Designer.Workspace.ConfigPads);
+                Assert.Equal(new[] { "Config\\General\\", "Top" }, tree.Nodes.Cast<TreeNode>().Select(node => node.Text));
+                Assert.Equal("Editor", ((ConfigPadNode)tree.Nodes[0].Nodes.Cast<TreeNode>().Single()).iConfigPad.Title);
+
+                IConfigPad chosen = null;
+                tree.SelectedConfigPadChanged += (sender, e) => chosen = tree.SelectedConfigPad;
+                tree.SelectedNode = tree.Nodes[0];
+                Assert.Same(editor, chosen);
+            }
+        }
+
+        [Fact]
         public void ToolsLanguageListsTheLanguagesAndTheChosenOneHoldsFromTheNextStart()
         {
             ToolStripMenuItem languages = MainMenu("STR_TOOLS_MENU").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == Text("STR_LANGUAGE"));
